@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Main : MonoBehaviour {
+
+	// Use this for initialization
+	void Awake () {
+		DontDestroyOnLoad(gameObject);
+		GlobalManager.GloCurrentGameState = GameState.None;
+		Singleton<PurchaseManager>.Instance.Init();
+		Singleton<ObjectPool>.Instance.Init();
+	}
+	
+	void Start () {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIRoleShow : MonoBehaviour {
+
+	public void OnClickReturn()
+	{
+		Destroy(gameObject);
+	}
+}
