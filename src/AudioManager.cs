@@ -130,7 +130,7 @@ public class AudioManager : MonoBehaviour {
 		AudioBg.volume = 1f;
 	}
 	
-	public static void PlayAudioEffect(string name,AudioEffectType type){
+	public static void PlayAudioEffect(string name,AudioEffectType type = AudioEffectType.Normal){
 		if(!DicAudioClip.ContainsKey(name))
 			return;
 		switch(type){

@@ -15,6 +15,10 @@ public class LanguageInit : MonoBehaviour {
         Singleton<LanguageManager>.Instance.TestLanguage = Language;
         Singleton<LanguageManager>.Instance.Init();
         Singleton<UserData>.Instance.Init();
+        // The country is stored in UserData, so it is asked for once the user data is loaded.
+        gps = GetComponent<GetGPS>();
+        onGetCountryDone = GetCountryDone;
+        gps.GetUserCountryInfo(onGetCountryDone);
         Application.LoadLevel("preLoad");
 		
 	}

@@ -6,6 +6,7 @@ public class Main : MonoBehaviour {
 	void Awake () {
 		DontDestroyOnLoad(gameObject);
 		GlobalManager.GloCurrentGameState = GameState.None;
+		Singleton<RoleManager>.Instance.Init();
 		Singleton<PurchaseManager>.Instance.Init();
 		Singleton<ObjectPool>.Instance.Init();
 	}

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class NetworkManager : MonoBehaviour {
 	
 	public static NetworkManager instance;
-	private string rankUrl = "http://203.0.113.10/game/gate/tadpole/gate.php";
+	public string rankUrl = "http://203.0.113.10/game/gate/tadpole/gate.php";
 	private string checkOrderURL = "http://203.0.113.10/game/anysdk/api/payment/check_order";
 	
 	private List<UserInfo> rankingList = new List<UserInfo>();

@@ -17,7 +17,7 @@ public class Shop:MonoBehaviour
 	public const string SKU_EPHEMERA7000  = "cn.com.dorbefen.tadpole.c7000";
 	public const string SKU_EPHEMERA30000  = "cn.com.dorbefen.tadpole.c30000";
 	//对后台进行验证
-	public const string VerifyReceipt_URL = "http://www.zennono.com/game/gate/verifyReceipt.php";
+	public static string VerifyReceipt_URL = "http://www.zennono.com/game/gate/verifyReceipt.php";
 	//解锁场景
 	public const string SKU_SEASONSEASON = "cn.com.dorbefen.tadpole.season";
 	// style

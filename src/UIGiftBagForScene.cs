@@ -35,5 +35,15 @@ public class UIGiftBagForScene : MonoBehaviour
 
     public void BtnUnlock()
     {
+        AudioManager.PlayAudioEffect(GlobalManager.GloAudioButtonName, AudioEffectType.Normal);
+        // 已经解锁
+        if (Singleton<UserData>.Instance.IsUnlockSeason) { return; }
+
+        now_orderId1 = GetOrderId();
+        TDGAVirtualCurrency.OnChargeRequest(now_orderId1, "解锁场景", 1.99, "USD", 500, "GooglePlay");
+        GameObject PurchaseSituation = GameObject.Find("UIPurchaseSituation");
+        PurchaseSituation.transform.FindChild("Bg").gameObject.SetActive(true);
+        PurchaseSituation.transform.FindChild("buying_now").gameObject.SetActive(true);
+        OnePF.OpenIAB.purchaseProduct(Shop.SKU_SEASONSEASON);
     }   
 }

@@ -77,6 +77,7 @@ public class UIMainMenu : MonoBehaviour
         // Stays hidden until resetBtnStartDefaultColor shows it once the button fade-in has
         // finished.
         menuListObj.SetActive(false);
+        roleShowTrigger = transform.FindChild("roleList/roleSelector").GetComponent<RoleShowTrigger>();
         //音乐图标
         spriteMusic = transform.Find("music").GetComponent<UISprite>();
         // The icon must match the stored music state on entry; OnClickMusicSet only updates it on

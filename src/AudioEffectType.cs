@@ -1,0 +1,6 @@
+public enum AudioEffectType {
+	None,
+	Normal,
+	WaterWave,
+	Stamp
+}

@@ -1,0 +1,9 @@
+public enum GameState {
+	None,
+	Playing,
+	Pause,
+	Resume,
+	RightGuide,
+	LeftGuide,
+	GameOver
+}

@@ -1,0 +1,9 @@
+public enum LotusGroupState {
+	None,
+	SpringEasy,
+	SpringHard,
+	Summer,
+	Autumn,
+	Winter,
+	WinterLate
+}

@@ -1,0 +1,14 @@
+public enum SeasonState {
+	SpringHead,
+	Spring,
+	SpringTail,
+	SummerHead,
+	Summer,
+	SummerTail,
+	AutumnHead,
+	Autumn,
+	AutumnTail,
+	WinterHead,
+	Winter,
+	WinterTail
+}
