@@ -243,9 +243,10 @@ namespace UnityEngine
 			if (prefabs.TryGetValue(path, out go)) return go;
 			Func<GameObject> build;
 			if (!prefabBuilders.TryGetValue(path, out build)) return null;
+			bool outer = templateMode;
 			templateMode = true;
 			try { go = build(); }
-			finally { templateMode = false; }
+			finally { templateMode = outer; }
 			prefabs[path] = go;
 			return go;
 		}

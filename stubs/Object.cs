@@ -117,12 +117,14 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, false, null); }
 		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, true, value); }
 
-		/// <summary>A plain name matches any active object; "A/B/C" matches C under B under A (from a root when it starts with "/").</summary>
+		/// <summary>A plain name matches any active object, the newest first; "A/B/C" matches C under B under A (from a root when it starts with "/").</summary>
 		public static GameObject Find(string path)
 		{
 			bool rooted = path.StartsWith("/");
 			string[] parts = path.Trim('/').Split('/');
-			foreach (GameObject go in Engine.Live())
+			List<GameObject> live = Engine.Live();
+			live.Reverse();
+			foreach (GameObject go in live)
 			{
 				if (!go.activeInHierarchy) continue;
 				Transform t = go.transform;
