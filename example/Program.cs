@@ -33,7 +33,8 @@ public static class Program
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;
 			if (line == "quit") break;
-			Exec(line);
+			try { Exec(line); }
+			catch (ArgumentException e) { Engine.Log(e.Message); }
 		}
 		Engine.DestroyAll();
 		Engine.Log("exit");
@@ -138,6 +139,8 @@ public static class Program
 			System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null);
 	}
 
+	static string Fill(float f) { return f < 1f ? " fill " + f.ToString("0.00", CultureInfo.InvariantCulture) : ""; }
+
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
 	static void Show()
@@ -150,11 +153,15 @@ public static class Program
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && label.text != "") Console.WriteLine("label " + PathOf(go.transform) + " = " + label.text);
 			UISprite sprite = go.GetComponent<UISprite>();
-			if (sprite != null && sprite.spriteName != "") Console.WriteLine("sprite " + PathOf(go.transform) + " = " + sprite.spriteName);
+			if (sprite != null && sprite.spriteName != "") Console.WriteLine("sprite " + PathOf(go.transform) + " = " + sprite.spriteName + Fill(sprite.fillAmount));
+			UITexture texture = go.GetComponent<UITexture>();
+			if (texture != null && texture.fillAmount < 1f) Console.WriteLine("texture " + PathOf(go.transform) + Fill(texture.fillAmount));
 			AudioSource audio = go.GetComponent<AudioSource>();
 			if (audio != null) Console.WriteLine("audio " + go.name + " = " + (audio.clip == null ? "none" : audio.clip.name) + " volume " + audio.volume.ToString("0.##") + (audio.isPlaying ? " playing" : ""));
 		}
 		foreach (string text in GUI.labels) Console.WriteLine("gui " + text);
+		Console.WriteLine("objects " + string.Join(", ", Engine.Live().Where(g => g.activeInHierarchy).GroupBy(g => g.name)
+			.Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
 		GameObject role = GameObject.Find("Role(Clone)");
 		Console.WriteLine(role == null ? "role none" : string.Format(CultureInfo.InvariantCulture, "role {0:F2} {1:F2}", role.transform.position.x, role.transform.position.y));
 	}

@@ -251,7 +251,7 @@ public static class Scenes
 		{
 			GameObject shop = GO(null, "UIShop", typeof(UIShop));
 			GameObject unlock = GO(shop, "Bu_UnlockBg");
-			GameObject scene = GO(unlock, "Bu_UnlockScene", typeof(UITexture), typeof(UIButton)).Box3D(100, 50);
+			GameObject scene = Button(unlock, "Bu_UnlockScene", "unlock");
 			GameObject gas = GO(scene, "gas", typeof(UITexture), typeof(GasUnlock));
 			gas.C<GasUnlock>().ScaleToBiggerVec = new Vector3(1, 1, 1);
 			gas.C<GasUnlock>().ScaleToFullVec = new Vector3(1.5f, 1.5f, 1);

@@ -28,7 +28,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<double, Object>> timedDestroys = new List<KeyValuePair<double, Object>>();
 		static readonly List<Object> destroyQueue = new List<Object>();
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
-		static readonly List<Action> posted = new List<Action>();
+		static readonly List<KeyValuePair<int, Action>> posted = new List<KeyValuePair<int, Action>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static HashSet<Tuple<Component, Component>> contacts2D = new HashSet<Tuple<Component, Component>>();
 		static HashSet<Tuple<Component, Component>> contacts3D = new HashSet<Tuple<Component, Component>>();
@@ -40,7 +40,8 @@ namespace UnityEngine
 		public static void AddPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; }
 		public static IEnumerable<string> PrefabPaths { get { return prefabBuilders.Keys; } }
 		public static string LoadedLevelName { get { return loadedLevel < 0 ? "" : scenes[loadedLevel].Key; } }
-		public static void Post(Action action) { posted.Add(action); }
+		/// <summary>Runs the action at the start of the frame after the next, as an answer from outside would come.</summary>
+		public static void Post(Action action) { posted.Add(new KeyValuePair<int, Action>(frame + 1, action)); }
 
 		public static void LoadScene(string name)
 		{
@@ -387,7 +388,7 @@ namespace UnityEngine
 		/// <summary>Plays one frame of simulated time.</summary>
 		public static void Step()
 		{
-			foreach (Action a in posted.ToList()) { posted.Remove(a); a(); }
+			foreach (var a in posted.Where(p => p.Key <= frame).ToList()) { posted.Remove(a); a.Value(); }
 			foreach (Behaviour b in Running()) if (!b.started) { b.started = true; Call(b, "Start"); }
 			Phase("FixedUpdate");
 			Physics();
