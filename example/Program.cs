@@ -160,9 +160,9 @@ public static class Program
 			if (audio != null) Console.WriteLine("audio " + go.name + " = " + (audio.clip == null ? "none" : audio.clip.name) + " volume " + audio.volume.ToString("0.##") + (audio.isPlaying ? " playing" : ""));
 		}
 		foreach (string text in GUI.labels) Console.WriteLine("gui " + text);
-		Console.WriteLine("objects " + string.Join(", ", Engine.Live().Where(g => g.activeInHierarchy).GroupBy(g => g.name)
-			.Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
 		GameObject role = GameObject.Find("Role(Clone)");
 		Console.WriteLine(role == null ? "role none" : string.Format(CultureInfo.InvariantCulture, "role {0:F2} {1:F2}", role.transform.position.x, role.transform.position.y));
+		Console.WriteLine("objects " + string.Join(", ", Engine.Live().Where(g => g.activeInHierarchy).GroupBy(g => g.name)
+			.Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
 	}
 }
