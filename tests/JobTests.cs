@@ -111,3 +111,127 @@ public class JobTests
 		Assert.Equal(81, (int)Game.ReadSave(dir)["EphemeraCount"]);
 	}
 }
+
+public class JobTests2
+{
+	const string Menu = "UI Root/Camera/UIMainMenu(Clone)";
+	const string List = Menu + "/menuList/Scroll View/wrapContent";
+	const string Die = "wait 5.5; hold 0.3; wait 2.2";
+	const string ToMenu = Die + "; wait 10";
+
+	[Fact]
+	public void Job07_DeathOffersARevivePricedInMayfliesThenSafeMode()
+	{
+		RankServer server;
+		string url = Game.RankServerUrl(out server);
+		string output = Game.Run(Die + "; show; send UI Root/Camera/PanelRevive(Clone)/btnRevive OnBtnReviveClick; show; wait 4; show; wait 4; show", args: new[] { "--rank-url", url });
+		server.Stop();
+		string[] shows = output.Split("\nscene ");
+		Assert.Contains("state GameOver", shows[1]);
+		Assert.Contains("label UI Root/Camera/PanelRevive(Clone)/ephemera/count = 50", shows[1]);
+		Assert.Contains("PanelRevive(Clone)/rank/rankList/Grid/myRank(Clone)/rank = 1", shows[1]);
+		Assert.Contains("state Playing | distance 11 | ephemera 31", shows[2]);
+		Assert.Contains("role 0.00 ", shows[2]);
+		Assert.Contains("state Playing", shows[3]);
+		Assert.Contains("state GameOver", shows[4]);
+		Assert.DoesNotContain("PanelRevive", shows[4]);
+		Assert.Contains("UIMainMenu(Clone)", shows[4]);
+	}
+
+	[Fact]
+	public void Job08_GameOverShowsTheRecordAndTheMenuThenStartsANewRun()
+	{
+		string dir = Game.NewDir();
+		string output = Game.Run(Die + "; wait 6.5; show; wait 3; show; send " + Menu + "/Btn_Start OnClickStart; wait 1.2; show", dataDir: dir);
+		string[] shows = output.Split("\nscene ");
+		Assert.Contains("sprite UI Root/Camera/labelDistance/bestStamp = stamp", shows[1]);
+		Assert.Contains("S07 End A", output);
+		Assert.Contains("S10 Stamp A", output);
+		Assert.Contains("label UI Root/Camera/labelBestDistance = 最佳距离 : 5", shows[2]);
+		Assert.Contains("sprite " + List + "/rank/btn = rank_en", shows[2]);
+		Assert.Contains("sprite " + Menu + "/Btn_Start = start", shows[2]);
+		Assert.Contains("state Playing | distance 0", shows[3]);
+		Assert.Contains("BestDisLine(Clone)", shows[3]);
+		Assert.Equal(5, (int)Game.ReadSave(dir)["BestDistance"]);
+	}
+
+	[Fact]
+	public void Job09_PauseStopsTheTadpoleUntilResumeAndATap()
+	{
+		using (var game = new Game())
+		{
+			game.Show("wait 5.5; hold 0.3");
+			string paused = game.Show("send UI Root/Camera/PauseButton OnPause; wait 1");
+			Assert.Contains("state Pause", paused);
+			Assert.Contains("sprite UI Root/Camera/PanelPause = pause_bg", paused);
+			string resumed = game.Show("send UI Root/Camera/PanelPause/btnResume OnResume; wait 1");
+			Assert.Contains("state Resume", resumed);
+			Assert.Equal(Role(paused), Role(resumed));
+			Assert.Contains("state Playing", game.Show("tap"));
+			Assert.Contains("state Pause", game.Show("background; foreground"));
+			game.Finish();
+		}
+	}
+
+	static string Role(string shown) { return shown.Split('\n').First(l => l.StartsWith("role ")); }
+
+	[Fact]
+	public void Job10_TheSecondEscapeQuits()
+	{
+		string output = Game.Run("wait 1; key escape; wait 1; show; key escape; wait 5; show");
+		Assert.Contains("state Playing", output);
+		Assert.Single(output.Split("\nscene ").Skip(1));
+		Assert.Contains("Application.Quit", output);
+		Assert.Contains("TalkingData OnEnd", output);
+	}
+
+	[Fact]
+	public void Job11_TheMusicButtonTurnsEverySoundOffAndOn()
+	{
+		string output = Game.Run(ToMenu + "; send " + Menu + "/music OnClickMusicSet; show; send " + Menu + "/music OnClickMusicSet; show");
+		string[] shows = output.Split("\nscene ");
+		Assert.Contains("sprite " + Menu + "/music = music_off", shows[1]);
+		Assert.Equal(6, shows[1].Split('\n').Count(l => l.StartsWith("audio ") && l.Contains("volume 0")));
+		Assert.Contains("sprite " + Menu + "/music = music_on", shows[2]);
+		Assert.Equal(6, shows[2].Split('\n').Count(l => l.StartsWith("audio ") && l.Contains("volume 1")));
+		Assert.Contains("Play AudioWaterWave: S04 Water Drop", output);
+		Assert.Contains("Play AudioEffect_Common: S05 Eat A", output);
+	}
+
+	[Fact]
+	public void Job12_TheLeaderboardAsksForANameThenShowsTheRanking()
+	{
+		RankServer server;
+		string url = Game.RankServerUrl(out server);
+		using (var http = new HttpClient())
+			foreach (var p in new[] { new[] { "a", "Ann", "cn", "900" }, new[] { "b", "Bob", "zz", "3" } })
+				http.PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string> {
+					{ "uid", p[0] }, { "nickname", p[1] }, { "country", p[2] }, { "score", p[3] }, { "rows", "30" } })).Wait();
+		const string Rank = Menu + "/UIRank(Clone)";
+		string output = Game.Run(ToMenu + "; move " + List + " 0 -150; wait 0.5; send " + List + "/rank/btn OnClickRank; wait 1; show; send "
+			+ Rank + "/input/btnOK OnClickInputOK; type " + Rank + "/input; send " + Rank + "/input/btnOK OnClickInputOK; show; type " + Rank
+			+ "/input Frog King; send " + Rank + "/input/btnOK OnClickInputOK; show; send " + Rank + "/btnReturn OnClickReturn; show", args: new[] { "--rank-url", url });
+		server.Stop();
+		string[] shows = output.Split("\nscene ");
+		Assert.Contains("label " + Rank + "/input/labelInput = Enter your nickname", shows[1]);
+		Assert.Contains(Rank + "/input/spriteName", shows[2]);
+		Assert.DoesNotContain("rankList/Grid/", shows[2]);
+		string rows = shows[3];
+		Assert.Contains("label " + Rank + "/rankList/Grid/rankItem(Clone)/nickName = Ann", rows);
+		Assert.Contains("sprite " + Rank + "/rankList/Grid/rankItem(Clone)/country/flag = cn", rows);
+		Assert.Contains("label " + Rank + "/rankList/Grid/myRank(Clone)/nickName = Frog King", rows);
+		Assert.Contains("label " + Rank + "/rankList/Grid/myRank(Clone)/rank = 2", rows);
+		Assert.Contains("sprite " + Rank + "/rankList/Grid/rankItem(Clone)/country/flag = default", rows);
+		Assert.DoesNotContain("UIRank(Clone)", shows[4]);
+	}
+
+	[Fact]
+	public void Job12_AnUnreachableServerShowsTheFailureText()
+	{
+		string url = "http://127.0.0.1:" + Game.FreePort() + "/";
+		const string Rank = Menu + "/UIRank(Clone)";
+		string output = Game.Run(ToMenu + "; move " + List + " 0 -150; wait 0.5; send " + List + "/rank/btn OnClickRank; wait 1; send "
+			+ Rank + "/input/btnCancel OnClickInputCancel; wait 0.1; show", args: new[] { "--rank-url", url });
+		Assert.Contains("label " + Rank + "/labelRequstRank = Request failed", output);
+	}
+}
