@@ -151,9 +151,9 @@ public static class Program
 		foreach (GameObject go in Engine.Live().Where(g => g.activeInHierarchy))
 		{
 			UILabel label = go.GetComponent<UILabel>();
-			if (label != null && label.text != "") Console.WriteLine("label " + PathOf(go.transform) + " = " + label.text);
+			if (label != null && label.enabled && label.text != "") Console.WriteLine("label " + PathOf(go.transform) + " = " + label.text);
 			UISprite sprite = go.GetComponent<UISprite>();
-			if (sprite != null && sprite.spriteName != "") Console.WriteLine("sprite " + PathOf(go.transform) + " = " + sprite.spriteName + Fill(sprite.fillAmount));
+			if (sprite != null && sprite.enabled && sprite.spriteName != "") Console.WriteLine("sprite " + PathOf(go.transform) + " = " + sprite.spriteName + Fill(sprite.fillAmount));
 			UITexture texture = go.GetComponent<UITexture>();
 			if (texture != null && texture.fillAmount < 1f) Console.WriteLine("texture " + PathOf(go.transform) + Fill(texture.fillAmount));
 			AudioSource audio = go.GetComponent<AudioSource>();

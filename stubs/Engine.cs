@@ -389,7 +389,8 @@ namespace UnityEngine
 		public static void Step()
 		{
 			foreach (var a in posted.Where(p => p.Key <= frame).ToList()) { posted.Remove(a); a.Value(); }
-			foreach (Behaviour b in Running()) if (!b.started) { b.started = true; Call(b, "Start"); }
+			foreach (Behaviour b in Running())
+				if (!b.started && !b.destroyed && b.isEnabled && b.gameObject.activeInHierarchy) { b.started = true; Call(b, "Start"); }
 			Phase("FixedUpdate");
 			Physics();
 			Phase("Update");

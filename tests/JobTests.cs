@@ -235,3 +235,134 @@ public class JobTests2
 		Assert.Contains("label " + Rank + "/labelRequstRank = Request failed", output);
 	}
 }
+
+public class JobTests3
+{
+	const string Menu = "UI Root/Camera/UIMainMenu(Clone)";
+	const string List = Menu + "/menuList/Scroll View/wrapContent";
+	const string Roles = Menu + "/roleList/Scroll View/Grid";
+	const string Shop = "UI Root/Camera/UIShop(Clone)";
+	const string ToMenu = "wait 5.5; hold 0.3; wait 12.2";
+
+	[Fact]
+	public void Job13_AShopPurchaseIsRequestedAndAnsweredUnpaid()
+	{
+		string output = Game.Run(ToMenu + "; send " + Menu + "/Btn_OpenShopScene OpenShopScene; show; send " + Shop
+			+ "/Bu_Buy200 BtnBuy200Points; show; wait 0.04; show; send " + Shop + "/UIPurchaseSituation/btnExit Exit; show");
+		string[] shows = output.Split("\nscene ");
+		Assert.Contains("sprite " + Shop + "/Bu_UnlockBg/Bu_UnlockScene = unlock", shows[1]);
+		Assert.Contains("TalkingData OnChargeRequest ", output);
+		Assert.Contains("购买200浮游 0.99 USD 200 GooglePlay", output);
+		Assert.Contains("OpenIAB.purchaseProduct cn.com.dorbefen.tadpole.c200: unpaid", output);
+		Assert.Contains("sprite " + Shop + "/UIPurchaseSituation/buying_now = buying_now", shows[2]);
+		Assert.Contains("sprite " + Shop + "/UIPurchaseSituation/buy_Failed = buy_Failed", shows[3]);
+		Assert.Contains("ephemera 81", shows[3]);
+		Assert.DoesNotContain("UIPurchaseSituation/", shows[4]);
+	}
+
+	[Fact]
+	public void Job14_TheGiftBagUnlockStartsTheSeasonPurchaseAndExitCloses()
+	{
+		const string Gift = Menu + "/UIGiftBagForScene";
+		string output = Game.Run(ToMenu + "; send " + Gift + "/btnUnlock BtnUnlock; show; wait 0.04; show; send " + Gift + "/btnExit BtnExit; show");
+		string[] shows = output.Split("\nscene ");
+		Assert.Contains("解锁场景 1.99 USD 500 GooglePlay", output);
+		Assert.Contains("OpenIAB.purchaseProduct cn.com.dorbefen.tadpole.season: unpaid", output);
+		Assert.Contains("sprite " + Gift + "/UIPurchaseSituation/buying_now = buying_now", shows[1]);
+		Assert.Contains("sprite " + Gift + "/UIPurchaseSituation/buy_Failed = buy_Failed", shows[2]);
+		Assert.DoesNotContain("UIGiftBagForScene", shows[3]);
+	}
+
+	[Fact]
+	public void Job15_ShareGoesToFacebookAndLikeOpensThePage()
+	{
+		string output = Game.Run(ToMenu + "; send " + List + "/thumbUp/btn OnClickThumbUp; move " + List + " 0 150; wait 0.5; send "
+			+ List + "/share/btn OnClickShare");
+		Assert.Contains("TalkingData OnEvent FacebookThumbUp FacebookThumbUp=FacebookThumbUp", output);
+		Assert.Contains("OpenURL https://www.facebook.com/ExampleGamePage/", output);
+		Assert.Contains("FB.ShareLink https://www.facebook.com/ExampleGamePage/", output);
+	}
+
+	[Fact]
+	public void Job16_ARoleInTheSelectorShowsItsPriceOrBecomesTheCurrentRole()
+	{
+		string output = Game.Run(ToMenu + "; move " + Roles + "/1 0 0; show; move " + Roles + "/1 200 0; move " + Roles + "/2 0 0; show; send "
+			+ Menu + " OnBuySucceed; show; move " + Roles + "/2 400 0; move " + Roles + "/2 0 0; send " + Menu + "/Btn_Start OnClickStart; wait 1.5; show");
+		string[] shows = output.Split("\nscene ");
+		Assert.Contains("label " + Roles + "/1/price = $0.99", shows[1]);
+		Assert.Contains("sprite " + Menu + "/roleList/roleSelector/getRole = getRole_en", shows[1]);
+		Assert.Contains("label " + Roles + "/2/price = ¥6", shows[2]);
+		Assert.Contains("sprite " + Menu + "/roleList/roleSelector/owned = owned_en", shows[3]);
+		Assert.DoesNotContain(Roles + "/2/price", shows[3]);
+		Assert.Contains("S08 Select B", output);
+		Assert.Contains("state Playing | distance 0 | ephemera 81 | season Spring | best 5 | role 2", shows[4]);
+	}
+
+	[Fact]
+	public void Job18_TheSaveIsEncryptedReadBackAndIgnoredWhenItIsNoJson()
+	{
+		string dir = Game.NewDir();
+		Game.Run("wait 2.5", dataDir: dir);
+		string file = Path.Combine(dir, "Tadpole", "UserData");
+		Assert.Matches("^[0-9A-F]+$", File.ReadAllText(file));
+		Assert.Equal(81, (int)Game.ReadSave(dir)["EphemeraCount"]);
+		Assert.Contains("ephemera 81", Game.Run("wait 0.1; show", dataDir: dir));
+		File.WriteAllText(file, "00FF00FF");
+		Assert.Contains("ephemera 80", Game.Run("wait 0.1; show", dataDir: dir));
+		Assert.Equal(80, (int)Game.ReadSave(dir)["EphemeraCount"]);
+	}
+
+	[Fact]
+	public void Job19_OnlyTheMenuItemInTheMiddleIsClickable()
+	{
+		string output = Game.Run(ToMenu + "; send " + List + "/rank/btn OnClickRank; move " + List + " 0 -150; wait 0.5; send " + List
+			+ "/thumbUp/btn OnClickThumbUp; send " + List + "/rank/btn OnClickRank; wait 0.5; show");
+		Assert.Contains("click " + List + "/rank/btn: ignored, its collider is off", output);
+		Assert.Contains("click " + List + "/thumbUp/btn: ignored, its collider is off", output);
+		Assert.Contains("click " + List + "/rank/btn OnClickRank", output);
+		Assert.Contains("UIRank(Clone)", output.Split("\nscene ").Last());
+	}
+
+	[Fact]
+	public void Job20_EffectsComeAndGo()
+	{
+		string dir = Game.NewDir();
+		string first = Game.Run("wait 2.2; show; wait 1.5; show; wait 2; show; hold 0.3; wait 12.2; show; wait 1; show", dataDir: dir);
+		string[] shows = first.Split("\nscene ");
+		Assert.Contains("getEphemeraEffect(Clone)", shows[1]);
+		Assert.DoesNotContain("getEphemeraEffect(Clone)", shows[2]);
+		Assert.Contains("OnClickWaterWave(Clone)", shows[2]);
+		Assert.Contains("PanelRightGuide(Clone)", shows[3]);
+		Assert.Contains("LeftGuide", shows[3]);
+		Assert.Contains("Gas(Clone)", shows[5]);
+		using (var game = new Game(dataDir: dir))
+		{
+			Assert.Contains("BestDisLine(Clone)", game.Show("wait 1"));
+			string passed = game.Climb(s => s.Contains("BestLineDisapear(Clone)"));
+			Assert.DoesNotContain("BestDisLine(Clone)", passed);
+			Assert.Contains("Play AudioStamp: S09 Best Line B", game.Finish());
+		}
+	}
+
+	[Fact]
+	public void Job21_AnalyticsFollowTheSessionAndTheRun()
+	{
+		string dir = Game.NewDir();
+		string first = Game.Run(ToMenu, dataDir: dir);
+		Assert.Contains("TalkingData OnStart GooglePlay", first);
+		Assert.Contains("TalkingData SetAccount " + UnityEngine.SystemInfo.deviceUniqueIdentifier, first);
+		Assert.DoesNotContain("SetAccountName", first);
+		Assert.Contains("TalkingData Mission OnBegin PlayGame", first);
+		Assert.Contains("TalkingData Mission OnCompleted PlayGame", first);
+		Assert.Contains("TalkingData OnEvent BestDistance bestDis=5", first);
+		Assert.EndsWith("TalkingData OnEnd", first.Trim().Split('\n').Reverse().Skip(1).First());
+		Assert.Contains("TalkingData SetAccountName Tadpole", Game.Run("wait 0.5", dataDir: dir));
+	}
+
+	[Fact]
+	public void Job22_TheTestSceneShowsTheCountryFound()
+	{
+		Assert.Contains("gui tw", Game.Run("wait 0.1; show", "zh_TW.UTF-8", null, "--scene", "test"));
+		Assert.Contains("gui error", Game.Run("wait 0.1; show", "C.UTF-8", null, "--scene", "test"));
+	}
+}
