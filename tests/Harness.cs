@@ -96,6 +96,8 @@ public class Game : IDisposable
 		return "http://127.0.0.1:" + port + "/";
 	}
 
+	public static int Distance(string shown) { return int.Parse(shown.Split("distance ")[1].Split(' ')[0]); }
+
 	/// <summary>Plays the tadpole up the pond: reads its x in each show and swings back toward the middle.</summary>
 	public string Climb(Func<string, bool> until, string first = "wait 5.5")
 	{

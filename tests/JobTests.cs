@@ -87,7 +87,7 @@ public class JobTests
 		using (var game = new Game())
 		{
 			string summer = game.Climb(s => s.Contains("season Summer"));
-			string later = game.Climb(s => int.Parse(s.Split("distance ")[1].Split(' ')[0]) > 470, "");
+			string later = game.Climb(s => Game.Distance(s) > 470, "");
 			string output = game.Finish();
 			Assert.Contains("Play BgMusic: M04 T02 Summer A", output);
 			Assert.Contains("sprite NextSceneShow = xia", output);
