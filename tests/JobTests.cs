@@ -92,6 +92,8 @@ public class JobTests
 			Assert.Contains("Play BgMusic: M04 T02 Summer A", output);
 			Assert.Contains("sprite NextSceneShow = xia", output);
 			Assert.Contains("season Summer", later);
+			Assert.DoesNotContain("LotusGroupHead04", summer);
+			Assert.Contains("BgLotus0", later.Split("\nobjects ")[1]);
 			Assert.Contains("Unlock Autumn", output);
 			Assert.DoesNotContain("Autumn A", output);
 		}
@@ -342,6 +344,9 @@ public class JobTests3
 			Assert.DoesNotContain("BestDisLine(Clone)", passed);
 			Assert.Contains("Play AudioStamp: S09 Best Line B", game.Finish());
 		}
+		string fades = Game.Run("send SceneFadeInOut FadeSceneOutAndReloadScene; wait 2.5; send SceneFadeInOut OnScreenClick; wait 0.1", args: new[] { "--scene", "test" });
+		Assert.Equal(2, fades.Split("Loaded scene test").Length - 1);
+		Assert.Contains("Loaded scene preLoad", fades);
 	}
 
 	[Fact]
