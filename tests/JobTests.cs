@@ -7,14 +7,14 @@ using Xunit;
 /// <summary>One short test for each job in jobs.md, played through the example host.</summary>
 public class JobTests
 {
-	const string Menu = "UI Root/Camera/UIMainMenu(Clone)";
-	const string List = Menu + "/menuList/Scroll View/wrapContent";
-	const string Roles = Menu + "/roleList/Scroll View/Grid";
-	const string Shop = "UI Root/Camera/UIShop(Clone)";
+	internal const string Menu = "UI Root/Camera/UIMainMenu(Clone)";
+	internal const string List = Menu + "/menuList/Scroll View/wrapContent";
+	internal const string Roles = Menu + "/roleList/Scroll View/Grid";
+	internal const string Shop = "UI Root/Camera/UIShop(Clone)";
 	// Past the right guide, one short swing, then straight into the leaf on the right: dead at 7.5 s.
-	const string Die = "wait 5.5; hold 0.3; wait 2.2";
+	internal const string Die = "wait 5.5; hold 0.3; wait 2.2";
 	// ... then the revive panel's 5 s, the game-over animation and the menu.
-	const string ToMenu = Die + "; wait 10";
+	internal const string ToMenu = Die + "; wait 10";
 
 	[Fact]
 	public void Job01_StartUpReadsLanguageSaveAndCountry()
@@ -112,14 +112,6 @@ public class JobTests
 		Assert.Contains("ephemera x2", after);
 		Assert.Equal(81, (int)Game.ReadSave(dir)["EphemeraCount"]);
 	}
-}
-
-public class JobTests2
-{
-	const string Menu = "UI Root/Camera/UIMainMenu(Clone)";
-	const string List = Menu + "/menuList/Scroll View/wrapContent";
-	const string Die = "wait 5.5; hold 0.3; wait 2.2";
-	const string ToMenu = Die + "; wait 10";
 
 	[Fact]
 	public void Job07_DeathOffersARevivePricedInMayfliesThenSafeMode()
@@ -168,14 +160,12 @@ public class JobTests2
 			Assert.Contains("sprite UI Root/Camera/PanelPause = pause_bg", paused);
 			string resumed = game.Show("send UI Root/Camera/PanelPause/btnResume OnResume; wait 1");
 			Assert.Contains("state Resume", resumed);
-			Assert.Equal(Role(paused), Role(resumed));
+			Assert.Equal(X(paused), X(resumed));
 			Assert.Contains("state Playing", game.Show("tap"));
 			Assert.Contains("state Pause", game.Show("background; foreground"));
 			game.Finish();
 		}
 	}
-
-	static string Role(string shown) { return shown.Split('\n').First(l => l.StartsWith("role ")); }
 
 	[Fact]
 	public void Job10_TheSecondEscapeQuits()
@@ -207,8 +197,8 @@ public class JobTests2
 		string url = Game.RankServerUrl(out server);
 		using (var http = new HttpClient())
 			foreach (var p in new[] { new[] { "a", "Ann", "cn", "900" }, new[] { "b", "Bob", "zz", "3" } })
-				http.PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string> {
-					{ "uid", p[0] }, { "nickname", p[1] }, { "country", p[2] }, { "score", p[3] }, { "rows", "30" } })).Wait();
+				http.Send(new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(new Dictionary<string, string> {
+					{ "uid", p[0] }, { "nickname", p[1] }, { "country", p[2] }, { "score", p[3] }, { "rows", "30" } }) });
 		const string Rank = Menu + "/UIRank(Clone)";
 		string output = Game.Run(ToMenu + "; move " + List + " 0 -150; wait 0.5; send " + List + "/rank/btn OnClickRank; wait 1; show; send "
 			+ Rank + "/input/btnOK OnClickInputOK; type " + Rank + "/input; send " + Rank + "/input/btnOK OnClickInputOK; show; type " + Rank
@@ -236,15 +226,6 @@ public class JobTests2
 			+ Rank + "/input/btnCancel OnClickInputCancel; wait 0.1; show", args: new[] { "--rank-url", url });
 		Assert.Contains("label " + Rank + "/labelRequstRank = Request failed", output);
 	}
-}
-
-public class JobTests3
-{
-	const string Menu = "UI Root/Camera/UIMainMenu(Clone)";
-	const string List = Menu + "/menuList/Scroll View/wrapContent";
-	const string Roles = Menu + "/roleList/Scroll View/Grid";
-	const string Shop = "UI Root/Camera/UIShop(Clone)";
-	const string ToMenu = "wait 5.5; hold 0.3; wait 12.2";
 
 	[Fact]
 	public void Job13_AShopPurchaseIsRequestedAndAnsweredUnpaid()

@@ -6,9 +6,9 @@ using Xunit;
 /// <summary>Behind the billing check: the test driver gives the test's own paid answers to Shop.</summary>
 public class PurchaseTests
 {
-	const string Shop = "UI Root/Camera/UIShop(Clone)";
-	const string Menu = "UI Root/Camera/UIMainMenu(Clone)";
-	const string OpenShop = "wait 5.5; hold 0.3; wait 12.2; send " + Menu + "/Btn_OpenShopScene OpenShopScene";
+	const string Shop = JobTests.Shop;
+	const string Menu = JobTests.Menu;
+	const string OpenShop = JobTests.ToMenu + "; send " + Menu + "/Btn_OpenShopScene OpenShopScene";
 
 	/// <summary>The receipt check's server, answering every request with the given body.</summary>
 	static HttpListener Receipts(string body, out string url)
