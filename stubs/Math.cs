@@ -95,7 +95,6 @@ namespace UnityEngine
 	{
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static float Abs(float a) { return Math.Abs(a); }
 		public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
 		public static float Repeat(float t, float length) { t = t % length; return t < 0 ? t + length : t; }
 	}

@@ -120,7 +120,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.FrameTime; } }
-		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 		public static float time { get { return (float)Engine.time; } }
 	}
 
@@ -141,7 +140,6 @@ namespace UnityEngine
 		public static void PressKey(KeyCode k) { key = k; }
 		internal static void EndFrame() { wasHeld = held; key = KeyCode.None; }
 
-		public static bool GetMouseButton(int button) { return held; }
 		public static bool GetMouseButtonDown(int button) { return held && !wasHeld; }
 		public static bool GetMouseButtonUp(int button) { return !held && wasHeld; }
 		public static bool GetButton(string name) { return held; }

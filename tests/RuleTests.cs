@@ -81,6 +81,17 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void AGiftBagIsRecordedOncePerCompany()
+	{
+		UserData user = Singleton<UserData>.Instance;
+		Assert.False(user.CheckRoleGiftBag(7));
+		user.AddRoleGiftBag(7);
+		user.AddRoleGiftBag(7);
+		Assert.True(user.CheckRoleGiftBag(7));
+		Assert.False(user.CheckRoleGiftBag(8));
+	}
+
+	[Fact]
 	public void EveryRoleIsAPurchaseItemLookedUpByIdAndType()
 	{
 		PurchaseManager purchases = Singleton<PurchaseManager>.Instance;
