@@ -72,8 +72,8 @@ public static class Program
 				Engine.BroadcastAll("OnApplicationPause", w[0] == "background");
 				Engine.Step();
 				break;
-			case "send":
-				Click(string.Join(" ", w.Skip(1).Take(w.Length - 2)), w[w.Length - 1]);
+			case "click":
+				Click(line.Substring(6));
 				Engine.Step();
 				break;
 			case "type":
@@ -116,27 +116,17 @@ public static class Program
 	}
 
 	/// <summary>
-	/// A UI click, as NGUI delivers it: only to an active object whose collider is on; the handler runs on the
-	/// nearest object up from it that has it, or on the script the button is wired to elsewhere.
+	/// A UI click, as NGUI delivers it: only to an active object whose collider is on, whose scripts get the
+	/// OnClick message (a button then runs what its On Click list names).
 	/// </summary>
-	static void Click(string path, string method)
+	static void Click(string path)
 	{
 		GameObject go = GameObject.Find(path);
 		if (go == null) { Engine.Log("click " + path + ": no active object"); return; }
 		Collider col = go.GetComponent<Collider>();
-		if (col != null && !col.enabled) { Engine.Log("click " + path + ": ignored, its collider is off"); return; }
-		Engine.Log("click " + path + " " + method);
-		for (Transform t = go.transform; t != null; t = t.parent)
-			if (Handles(t.gameObject, method)) { t.gameObject.SendMessage(method); return; }
-		GameObject handler = Engine.Live().FirstOrDefault(g => g.activeInHierarchy && Handles(g, method));
-		if (handler != null) handler.SendMessage(method);
-		else Engine.Log("click " + path + ": nothing handles " + method);
-	}
-
-	static bool Handles(GameObject go, string method)
-	{
-		return go.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethod(method,
-			System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null);
+		if (col == null || !col.enabled) { Engine.Log("click " + path + ": ignored, " + (col == null ? "it has no collider" : "its collider is off")); return; }
+		Engine.Log("click " + path);
+		go.SendMessage("OnClick");
 	}
 
 	static string Fill(float f) { return f < 1f ? " fill " + f.ToString("0.00", CultureInfo.InvariantCulture) : ""; }

@@ -76,10 +76,11 @@ public static class Scenes
 		return go;
 	}
 
-	static GameObject Button(GameObject parent, string name, string sprite = "")
+	/// <summary>A button whose On Click list names the handler, as the prefab's inspector would.</summary>
+	static GameObject Button(GameObject parent, string name, EventDelegate.Callback onClick, string sprite = "")
 	{
 		GameObject go = Sprite(parent, name, sprite).Box3D(100, 50);
-		go.AddComponent<UIButton>();
+		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(onClick));
 		return go;
 	}
 
@@ -94,7 +95,7 @@ public static class Scenes
 	{
 		GameObject ps = GO(parent, "UIPurchaseSituation", typeof(UIPurchaseSituation));
 		foreach (string n in new[] { "Bg", "buying_now", "buy_Succes", "buy_Failed" }) Sprite(ps, n, n).Off();
-		Button(ps, "btnExit");
+		Button(ps, "btnExit", ps.C<UIPurchaseSituation>().Exit);
 	}
 
 	// ---- scenes, in build order ----
@@ -107,7 +108,7 @@ public static class Scenes
 			GameObject progress = GO(UiCamera(), "progress");
 			GO(progress, "fg", typeof(UITexture));
 			Label(progress, "labelLoadData");
-			GO(null, "InitData", typeof(InitData));
+			GO(null, "InitData", typeof(InitData)).Box3D(1080, 1920);
 		});
 
 		Engine.AddScene("LoadScene", () =>
@@ -115,7 +116,7 @@ public static class Scenes
 			GameObject progress = GO(UiCamera(), "progress");
 			GO(progress, "Fg", typeof(UITexture));
 			Label(progress, "labelLoadScene");
-			GO(null, "LoadingScene", typeof(LoadingScene));
+			GO(null, "LoadingScene", typeof(LoadingScene)).Box3D(1080, 1920);
 			GO(null, "Main", typeof(Main), typeof(FaceBookSDK), typeof(Shop), typeof(TalkingDataSDK));
 			GameObject audio = GO(null, "AudioManager", typeof(AudioManager));
 			foreach (string n in new[] { "BgMusic", "AudioLandscape", "AudioEffect_Common", "AudioWaterWave", "AudioStamp", "AudioMove" })
@@ -129,7 +130,10 @@ public static class Scenes
 		Engine.AddScene("test", () =>
 		{
 			GO(null, "_test", typeof(_test), typeof(GetGPS));
-			GO(null, "SceneFadeInOut", typeof(Image), typeof(SceneFadeInOut)).C<Image>().color = Color.black;
+			SceneFadeInOut fade = GO(null, "SceneFadeInOut", typeof(Image), typeof(SceneFadeInOut)).C<SceneFadeInOut>();
+			fade.GetComponent<Image>().color = Color.black;
+			foreach (EventDelegate.Callback h in new EventDelegate.Callback[] { fade.OnScreenClick, fade.OnBackToMainMenuClick, fade.BackToMainMenu, fade.FadeSceneOutAndReloadScene, fade.MonkeyKingBorn })
+				Button(fade.gameObject, h.Method.Name, h);
 		});
 
 		Prefabs();
@@ -154,7 +158,7 @@ public static class Scenes
 		parallax.C<ParallaxScroll>().foreground = GO(parallax, "foreground", typeof(Renderer)).C<Renderer>();
 
 		GameObject ui = UiCamera();
-		GO(ui, "PanelAchievement");
+		Button(GO(ui, "PanelAchievement"), "btnReturn", manager.C<UIManager>().OnAchievementPanelReturn);
 		Sprite(Label(ui, "labelDistance", "0").At(0, 800), "bestStamp", "stamp");
 		Label(ui, "labelBestDistance").At(0, 600);
 		Label(ui, "ephemeraCount").At(400, 880);
@@ -165,8 +169,8 @@ public static class Scenes
 		tween.enabled = false;
 		tween.eventReceiver = manager;
 		tween.callWhenFinished = "CanRestartGame";
-		Button(Sprite(ui, "PanelPause", "pause_bg"), "btnResume");
-		Button(ui, "PauseButton", "pause").At(-450, 880);
+		Button(Sprite(ui, "PanelPause", "pause_bg"), "btnResume", manager.C<UIManager>().OnResume);
+		Button(ui, "PauseButton", manager.C<UIManager>().OnPause, "pause").At(-450, 880);
 
 		GameObject show = GO(null, "NextSceneShow", typeof(UISprite), typeof(UINextSceneShow));
 		GO(show, "label", typeof(UILabel), typeof(tweenMove));
@@ -226,7 +230,7 @@ public static class Scenes
 			Label(GO(rank, "tip"), "m");
 			Sprite(GO(panel, "progress"), "fg", "progress");
 			Label(GO(panel, "ephemera"), "count");
-			Button(panel, "btnRevive");
+			Button(panel, "btnRevive", panel.C<UIRevive>().OnBtnReviveClick);
 			return panel;
 		});
 
@@ -236,12 +240,13 @@ public static class Scenes
 		Engine.AddPrefab("UI/UIRank", () =>
 		{
 			GameObject panel = GO(null, "UIRank", typeof(UIRank));
+			UIRank rank = panel.C<UIRank>();
 			Label(panel, "labelRequstRank");
-			Button(panel, "btnReturn");
+			Button(panel, "btnReturn", rank.OnClickReturn);
 			GameObject input = GO(panel, "input", typeof(UITexture), typeof(UIInput));
 			input.C<UIInput>().label = Label(input, "labelInput").C<UILabel>();
-			Button(input, "btnOK");
-			Button(input, "btnCancel");
+			Button(input, "btnOK", rank.OnClickInputOK);
+			Button(input, "btnCancel", rank.OnClickInputCancel);
 			Sprite(input, "spriteName", "name");
 			GO(GO(panel, "rankList"), "Grid", typeof(UIGrid), typeof(UICenterOnChild));
 			return panel;
@@ -249,15 +254,16 @@ public static class Scenes
 
 		Engine.AddPrefab("UI/UIShop", () =>
 		{
-			GameObject shop = GO(null, "UIShop", typeof(UIShop));
-			GameObject unlock = GO(shop, "Bu_UnlockBg");
-			GameObject scene = Button(unlock, "Bu_UnlockScene", "unlock");
+			UIShop s = GO(null, "UIShop", typeof(UIShop)).C<UIShop>();
+			GameObject shop = s.gameObject, unlock = GO(shop, "Bu_UnlockBg");
+			GameObject scene = Button(unlock, "Bu_UnlockScene", s.BtnUnlockScene, "unlock");
 			GameObject gas = GO(scene, "gas", typeof(UITexture), typeof(GasUnlock));
 			gas.C<GasUnlock>().ScaleToBiggerVec = new Vector3(1, 1, 1);
 			gas.C<GasUnlock>().ScaleToFullVec = new Vector3(1.5f, 1.5f, 1);
 			Sprite(unlock, "Bu_lock", "lock");
-			foreach (string n in new[] { "200", "440", "1200", "2600", "7000", "30000" }) Button(shop, "Bu_Buy" + n);
-			Button(shop, "btnExit");
+			foreach (EventDelegate.Callback buy in new EventDelegate.Callback[] { s.BtnBuy200Points, s.BtnBuy440Points, s.BtnBuy1200Points, s.BtnBuy2600Points, s.BtnBuy7000Points, s.BtnBuy30000Points })
+				Button(shop, buy.Method.Name.Replace("Btn", "Bu_").Replace("Points", ""), buy);
+			Button(shop, "btnExit", s.BtnExit);
 			PurchaseSituation(shop);
 			return shop;
 		});
@@ -333,23 +339,27 @@ public static class Scenes
 	{
 		GameObject menu = GO(null, "UIMainMenu", typeof(UIWidget), typeof(UIMainMenu));
 		UIMainMenu script = menu.C<UIMainMenu>();
-		script.StartObj = Button(menu, "Btn_Start", "start").At(0, -300);
+		script.StartObj = Button(menu, "Btn_Start", script.OnClickStart, "start").At(0, -300);
 		script.FlowerObj = GO(menu, "Btn_FlowerScene", typeof(UITexture), typeof(UIButton)).At(-300, -300).Box3D(100, 50);
 		GO(script.FlowerObj, "GasGenerater", typeof(GasGenerater));
 		script.OpenShopSceneObj = GO(menu, "Btn_OpenShopScene", typeof(UITexture), typeof(UIButton), typeof(TweenPosition)).At(300, -300).Box3D(100, 50);
 		script.OpenShopSceneObj.C<TweenPosition>().enabled = false;
-		Button(menu, "music", "music_on").At(450, 880);
+		script.OpenShopSceneObj.C<UIButton>().onClick.Add(new EventDelegate(script.OpenShopScene));
+		Button(menu, "music", script.OnClickMusicSet, "music_on").At(450, 880);
+		Button(menu, "achievement", script.OnClickAchievement).At(-450, 700);
+		Button(menu, "roleShow", script.OnClickRoleShow).At(0, 150);
 		Sprite(menu, "Bg", "menu_bg");
 
 		GameObject list = GO(menu, "menuList");
 		GameObject content = GO(GO(list, "Scroll View"), "wrapContent");
 		string[] items = { "rank", "thumbUp", "share" };
+		EventDelegate.Callback[] handlers = { script.OnClickRank, script.OnClickThumbUp, script.OnClickShare };
 		for (int i = 0; i < items.Length; i++)
 		{
 			GameObject item = GO(content, items[i], typeof(UITexture)).Tag("menu").At(0, 150 - 150 * i).Box3D(200, 100);
 			item.transform.localScale = new Vector3(0.5f, 0.5f, 1);
 			item.C<UITexture>().alpha = 0.6f;
-			GameObject btn = Button(item, "btn");
+			GameObject btn = Button(item, "btn", handlers[i]);
 			btn.C<BoxCollider>().enabled = false;
 			btn.AddComponent<SpriteLanguageControll>().SpriteNameKey = items[i] + "Btn";
 		}
@@ -359,17 +369,18 @@ public static class Scenes
 		GameObject selector = GO(roles, "roleSelector", typeof(RoleShowTrigger)).Box3D(100, 100, true);
 		selector.C<RoleShowTrigger>().spriteOwned = Sprite(selector, "owned").Off().C<UISprite>();
 		selector.C<RoleShowTrigger>().spriteGetRole = Sprite(selector, "getRole").Off().C<UISprite>();
-		GameObject grid = GO(GO(roles, "Scroll View"), "Grid");
+		GameObject grid = GO(GO(roles, "Scroll View"), "Grid", typeof(UICenterOnChild));
 		for (int id = 1; id <= 3; id++)
 		{
 			GameObject role = Sprite(grid, id.ToString(), "role" + id).Tag("role").At(200 * id, 0).Box3D(80, 80);
+			role.AddComponent<UICenterOnClick>();
 			Label(role, "price");
 			if (id == 1) script.defaultRole = role;
 		}
 
 		GameObject gift = GO(menu, "UIGiftBagForScene", typeof(UIGiftBagForScene));
-		gift.C<UIGiftBagForScene>().btnExit = Button(gift, "btnExit").C<UIButton>();
-		gift.C<UIGiftBagForScene>().btnUnlock = Button(gift, "btnUnlock").C<UIButton>();
+		gift.C<UIGiftBagForScene>().btnExit = Button(gift, "btnExit", gift.C<UIGiftBagForScene>().BtnExit).C<UIButton>();
+		gift.C<UIGiftBagForScene>().btnUnlock = Button(gift, "btnUnlock", gift.C<UIGiftBagForScene>().BtnUnlock).C<UIButton>();
 		PurchaseSituation(gift);
 		return menu;
 	}

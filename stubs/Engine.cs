@@ -176,6 +176,7 @@ namespace UnityEngine
 			if (v is Material) return new Material((Material)v);
 			if (v is GameObject[]) return ((GameObject[])v).Select(x => (GameObject)Remap(x, map)).ToArray();
 			if (v is List<GameObject>) return ((List<GameObject>)v).Select(x => (GameObject)Remap(x, map)).ToList();
+			if (v is List<EventDelegate>) return ((List<EventDelegate>)v).Select(x => new EventDelegate((MonoBehaviour)Remap(x.target, map), x.methodName)).ToList();
 			return v;
 		}
 

@@ -1,5 +1,6 @@
 // Small working replacement for the NGUI widgets the scripts use (global namespace, as in NGUI): widgets keep their
-// alpha, colour, text and sprite names; the tweens animate over simulated time; CenterOn moves the list.
+// alpha, colour, text and sprite names; buttons run their On Click list; the tweens animate over simulated time;
+// CenterOn moves the list.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -63,11 +64,33 @@ public class UITexture : UIWidget
 	public float fillAmount = 1f;
 }
 
+/// <summary>One entry of a button's On Click list: the script it targets and the method it names.</summary>
+public class EventDelegate
+{
+	public delegate void Callback();
+	public MonoBehaviour target;
+	public string methodName;
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		this.target = target;
+		this.methodName = methodName;
+	}
+
+	public EventDelegate(Callback call) : this((MonoBehaviour)call.Target, call.Method.Name) { }
+
+	public void Execute() { Engine.Call(target, methodName); }
+}
+
+/// <summary>On the click message, runs what its On Click list names.</summary>
 public class UIButton : MonoBehaviour
 {
 	public Color defaultColor = Color.white;
 	public string normalSprite;
 	public string pressedSprite;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	void OnClick() { foreach (EventDelegate d in onClick) d.Execute(); }
 }
 
 public class UISlider : MonoBehaviour
@@ -93,6 +116,17 @@ public class UICenterOnChild : MonoBehaviour
 	{
 		transform.localPosition = transform.localPosition - target.position + transform.parent.position;
 		if (onFinished != null) onFinished();
+	}
+}
+
+/// <summary>A tapped list entry is centred by the UICenterOnChild above it.</summary>
+public class UICenterOnClick : MonoBehaviour
+{
+	void OnClick()
+	{
+		UICenterOnChild center = null;
+		for (Transform t = transform.parent; t != null && center == null; t = t.parent) center = t.GetComponent<UICenterOnChild>();
+		if (center != null && center.enabled) center.CenterOn(transform);
 	}
 }
 

@@ -32,19 +32,19 @@ public class JobTests
 	[Fact]
 	public void Job02_LoadingScreensFollowTheLoadsAndClickThrough()
 	{
-		string output = Game.Run("wait 0.08; show; wait 0.2; show; send LoadingScene OnClick; show");
+		string output = Game.Run("wait 0.08; show; wait 0.2; show; click LoadingScene; show");
 		Assert.Contains("texture UI Root/Camera/progress/fg fill 0.20", output);
 		Assert.Contains("texture UI Root/Camera/progress/Fg fill 0.20", output);
 		Assert.Contains("label UI Root/Camera/progress/labelLoadScene = Loading scene... ", output);
 		Assert.Contains("FB.Init", output);
 		Assert.Contains("Loaded scene MainScene", output);
-		Assert.Contains("scene MainScene", output.Split("click LoadingScene OnClick")[1]);
+		Assert.Contains("scene MainScene", output.Split("click LoadingScene")[1]);
 	}
 
 	[Fact]
 	public void Job03_ServicesComeUpAndSurviveTheNextRun()
 	{
-		string output = Game.Run(ToMenu + "; send " + Menu + "/Btn_Start OnClickStart; wait 1.5; show");
+		string output = Game.Run(ToMenu + "; click " + Menu + "/Btn_Start; wait 1.5; show");
 		Assert.Contains("Play BgMusic: M03 T01 Spring B", output);
 		string second = output.Split("click " + Menu + "/Btn_Start")[1];
 		Assert.Contains("Loaded scene MainScene", second);
@@ -118,7 +118,7 @@ public class JobTests
 	{
 		RankServer server;
 		string url = Game.RankServerUrl(out server);
-		string output = Game.Run(Die + "; show; send UI Root/Camera/PanelRevive(Clone)/btnRevive OnBtnReviveClick; show; wait 4; show; wait 4; show", args: new[] { "--rank-url", url });
+		string output = Game.Run(Die + "; show; click UI Root/Camera/PanelRevive(Clone)/btnRevive; show; wait 4; show; wait 4; show", args: new[] { "--rank-url", url });
 		server.Stop();
 		string[] shows = output.Split("\nscene ");
 		Assert.Contains("state GameOver", shows[1]);
@@ -136,7 +136,7 @@ public class JobTests
 	public void Job08_GameOverShowsTheRecordAndTheMenuThenStartsANewRun()
 	{
 		string dir = Game.NewDir();
-		string output = Game.Run(Die + "; wait 6.5; show; wait 3; show; send " + Menu + "/Btn_Start OnClickStart; wait 1.2; show", dataDir: dir);
+		string output = Game.Run(Die + "; wait 6.5; show; wait 3; show; click " + Menu + "/Btn_Start; wait 1.2; show", dataDir: dir);
 		string[] shows = output.Split("\nscene ");
 		Assert.Contains("sprite UI Root/Camera/labelDistance/bestStamp = stamp", shows[1]);
 		Assert.Contains("S07 End A", output);
@@ -155,10 +155,10 @@ public class JobTests
 		using (var game = new Game())
 		{
 			game.Show("wait 5.5; hold 0.3");
-			string paused = game.Show("send UI Root/Camera/PauseButton OnPause; wait 1");
+			string paused = game.Show("click UI Root/Camera/PauseButton; wait 1");
 			Assert.Contains("state Pause", paused);
 			Assert.Contains("sprite UI Root/Camera/PanelPause = pause_bg", paused);
-			string resumed = game.Show("send UI Root/Camera/PanelPause/btnResume OnResume; wait 1");
+			string resumed = game.Show("click UI Root/Camera/PanelPause/btnResume; wait 1");
 			Assert.Contains("state Resume", resumed);
 			Assert.Equal(X(paused), X(resumed));
 			Assert.Contains("state Playing", game.Show("tap"));
@@ -180,7 +180,7 @@ public class JobTests
 	[Fact]
 	public void Job11_TheMusicButtonTurnsEverySoundOffAndOn()
 	{
-		string output = Game.Run(ToMenu + "; send " + Menu + "/music OnClickMusicSet; show; send " + Menu + "/music OnClickMusicSet; show");
+		string output = Game.Run(ToMenu + "; click " + Menu + "/music; show; click " + Menu + "/music; show");
 		string[] shows = output.Split("\nscene ");
 		Assert.Contains("sprite " + Menu + "/music = music_off", shows[1]);
 		Assert.Equal(6, shows[1].Split('\n').Count(l => l.StartsWith("audio ") && l.Contains("volume 0")));
@@ -200,9 +200,9 @@ public class JobTests
 				http.Send(new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(new Dictionary<string, string> {
 					{ "uid", p[0] }, { "nickname", p[1] }, { "country", p[2] }, { "score", p[3] }, { "rows", "30" } }) });
 		const string Rank = Menu + "/UIRank(Clone)";
-		string output = Game.Run(ToMenu + "; move " + List + " 0 -150; wait 0.5; send " + List + "/rank/btn OnClickRank; wait 1; show; send "
-			+ Rank + "/input/btnOK OnClickInputOK; type " + Rank + "/input; send " + Rank + "/input/btnOK OnClickInputOK; show; type " + Rank
-			+ "/input Frog King; send " + Rank + "/input/btnOK OnClickInputOK; show; send " + Rank + "/btnReturn OnClickReturn; show", args: new[] { "--rank-url", url });
+		string output = Game.Run(ToMenu + "; move " + List + " 0 -150; wait 0.5; click " + List + "/rank/btn; wait 1; show; click "
+			+ Rank + "/input/btnOK; type " + Rank + "/input; click " + Rank + "/input/btnOK; show; type " + Rank
+			+ "/input Frog King; click " + Rank + "/input/btnOK; show; click " + Rank + "/btnReturn; show", args: new[] { "--rank-url", url });
 		server.Stop();
 		string[] shows = output.Split("\nscene ");
 		Assert.Contains("label " + Rank + "/input/labelInput = Enter your nickname", shows[1]);
@@ -222,16 +222,16 @@ public class JobTests
 	{
 		string url = "http://127.0.0.1:" + Game.FreePort() + "/";
 		const string Rank = Menu + "/UIRank(Clone)";
-		string output = Game.Run(ToMenu + "; move " + List + " 0 -150; wait 0.5; send " + List + "/rank/btn OnClickRank; wait 1; send "
-			+ Rank + "/input/btnCancel OnClickInputCancel; wait 0.1; show", args: new[] { "--rank-url", url });
+		string output = Game.Run(ToMenu + "; move " + List + " 0 -150; wait 0.5; click " + List + "/rank/btn; wait 1; click "
+			+ Rank + "/input/btnCancel; wait 0.1; show", args: new[] { "--rank-url", url });
 		Assert.Contains("label " + Rank + "/labelRequstRank = Request failed", output);
 	}
 
 	[Fact]
 	public void Job13_AShopPurchaseIsRequestedAndAnsweredUnpaid()
 	{
-		string output = Game.Run(ToMenu + "; send " + Menu + "/Btn_OpenShopScene OpenShopScene; show; send " + Shop
-			+ "/Bu_Buy200 BtnBuy200Points; show; wait 0.04; show; send " + Shop + "/UIPurchaseSituation/btnExit Exit; show");
+		string output = Game.Run(ToMenu + "; click " + Menu + "/Btn_OpenShopScene; show; click " + Shop
+			+ "/Bu_Buy200; show; wait 0.04; show; click " + Shop + "/UIPurchaseSituation/btnExit; show");
 		string[] shows = output.Split("\nscene ");
 		Assert.Contains("sprite " + Shop + "/Bu_UnlockBg/Bu_UnlockScene = unlock", shows[1]);
 		Assert.Contains("TalkingData OnChargeRequest ", output);
@@ -247,7 +247,7 @@ public class JobTests
 	public void Job14_TheGiftBagUnlockStartsTheSeasonPurchaseAndExitCloses()
 	{
 		const string Gift = Menu + "/UIGiftBagForScene";
-		string output = Game.Run(ToMenu + "; send " + Gift + "/btnUnlock BtnUnlock; show; wait 0.04; show; send " + Gift + "/btnExit BtnExit; show");
+		string output = Game.Run(ToMenu + "; click " + Gift + "/btnUnlock; show; wait 0.04; show; click " + Gift + "/btnExit; show");
 		string[] shows = output.Split("\nscene ");
 		Assert.Contains("解锁场景 1.99 USD 500 GooglePlay", output);
 		Assert.Contains("OpenIAB.purchaseProduct cn.com.dorbefen.tadpole.season: unpaid", output);
@@ -259,8 +259,8 @@ public class JobTests
 	[Fact]
 	public void Job15_ShareGoesToFacebookAndLikeOpensThePage()
 	{
-		string output = Game.Run(ToMenu + "; send " + List + "/thumbUp/btn OnClickThumbUp; move " + List + " 0 150; wait 0.5; send "
-			+ List + "/share/btn OnClickShare");
+		string output = Game.Run(ToMenu + "; click " + List + "/thumbUp/btn; move " + List + " 0 150; wait 0.5; click "
+			+ List + "/share/btn");
 		Assert.Contains("TalkingData OnEvent FacebookThumbUp FacebookThumbUp=FacebookThumbUp", output);
 		Assert.Contains("OpenURL https://www.facebook.com/ExampleGamePage/", output);
 		Assert.Contains("FB.ShareLink https://www.facebook.com/ExampleGamePage/", output);
@@ -269,16 +269,21 @@ public class JobTests
 	[Fact]
 	public void Job16_ARoleInTheSelectorShowsItsPriceOrBecomesTheCurrentRole()
 	{
-		string output = Game.Run(ToMenu + "; move " + Roles + "/1 0 0; show; move " + Roles + "/1 200 0; move " + Roles + "/2 0 0; show; send "
-			+ Menu + " OnBuySucceed; show; move " + Roles + "/2 400 0; move " + Roles + "/2 0 0; send " + Menu + "/Btn_Start OnClickStart; wait 1.5; show");
-		string[] shows = output.Split("\nscene ");
-		Assert.Contains("label " + Roles + "/1/price = $0.99", shows[1]);
-		Assert.Contains("sprite " + Menu + "/roleList/roleSelector/getRole = getRole_en", shows[1]);
-		Assert.Contains("label " + Roles + "/2/price = ¥6", shows[2]);
-		Assert.Contains("sprite " + Menu + "/roleList/roleSelector/owned = owned_en", shows[3]);
-		Assert.DoesNotContain(Roles + "/2/price", shows[3]);
-		Assert.Contains("S08 Select B", output);
-		Assert.Contains("state Playing | distance 0 | ephemera 81 | season Spring | best 5 | role 2", shows[4]);
+		using (var game = PurchaseTests.Driver("http://127.0.0.1:" + Game.FreePort() + "/"))
+		{
+			string locked = game.Show(ToMenu + "; click " + Roles + "/2");
+			Assert.Contains("label " + Roles + "/2/price = ¥6", locked);
+			Assert.Contains("sprite " + Menu + "/roleList/roleSelector/getRole = getRole_en", locked);
+			string bought = game.Show("bought");
+			Assert.Contains("sprite " + Menu + "/roleList/roleSelector/owned = owned_en", bought);
+			Assert.DoesNotContain(Roles + "/2/price", bought);
+			string shown = game.Show("click " + Menu + "/roleShow");
+			Assert.Contains("label " + Roles + "/1/price = $0.99", shown);
+			Assert.Contains("sprite " + Menu + "/roleList/roleSelector/getRole = getRole_en", shown);
+			string next = game.Show("click " + Roles + "/2; click " + Menu + "/Btn_Start; wait 1.5");
+			Assert.Contains("state Playing | distance 0 | ephemera 81 | season Spring | best 5 | role 2", next);
+			game.Finish();
+		}
 	}
 
 	[Fact]
@@ -298,11 +303,11 @@ public class JobTests
 	[Fact]
 	public void Job19_OnlyTheMenuItemInTheMiddleIsClickable()
 	{
-		string output = Game.Run(ToMenu + "; send " + List + "/rank/btn OnClickRank; move " + List + " 0 -150; wait 0.5; send " + List
-			+ "/thumbUp/btn OnClickThumbUp; send " + List + "/rank/btn OnClickRank; wait 0.5; show");
+		string output = Game.Run(ToMenu + "; click " + List + "/rank/btn; move " + List + " 0 -150; wait 0.5; click " + List
+			+ "/thumbUp/btn; click " + List + "/rank/btn; wait 0.5; show");
 		Assert.Contains("click " + List + "/rank/btn: ignored, its collider is off", output);
 		Assert.Contains("click " + List + "/thumbUp/btn: ignored, its collider is off", output);
-		Assert.Contains("click " + List + "/rank/btn OnClickRank", output);
+		Assert.Contains("click " + List + "/rank/btn\n", output);
 		Assert.Contains("UIRank(Clone)", output.Split("\nscene ").Last());
 	}
 
@@ -325,7 +330,7 @@ public class JobTests
 			Assert.DoesNotContain("BestDisLine(Clone)", passed);
 			Assert.Contains("Play AudioStamp: S09 Best Line B", game.Finish());
 		}
-		string fades = Game.Run("send SceneFadeInOut FadeSceneOutAndReloadScene; wait 2.5; send SceneFadeInOut OnScreenClick; wait 0.1", args: new[] { "--scene", "test" });
+		string fades = Game.Run("click SceneFadeInOut/FadeSceneOutAndReloadScene; wait 2.5; click SceneFadeInOut/OnScreenClick; wait 0.1", args: new[] { "--scene", "test" });
 		Assert.Equal(2, fades.Split("Loaded scene test").Length - 1);
 		Assert.Contains("Loaded scene preLoad", fades);
 	}
@@ -350,5 +355,14 @@ public class JobTests
 	{
 		Assert.Contains("gui tw", Game.Run("wait 0.1; show", "zh_TW.UTF-8", null, "--scene", "test"));
 		Assert.Contains("gui error", Game.Run("wait 0.1; show", "C.UTF-8", null, "--scene", "test"));
+	}
+
+	[Fact]
+	public void Job23_TheAchievementPanelOpensAndReturns()
+	{
+		string output = Game.Run(ToMenu + "; click " + Menu + "/achievement; show; click UI Root/Camera/PanelAchievement/btnReturn; show");
+		string[] objects = output.Split('\n').Where(l => l.StartsWith("objects ")).ToArray();
+		Assert.Contains("PanelAchievement", objects[0]);
+		Assert.DoesNotContain("PanelAchievement", objects[1]);
 	}
 }

@@ -8,7 +8,7 @@ public class PurchaseTests
 {
 	const string Shop = JobTests.Shop;
 	const string Menu = JobTests.Menu;
-	const string OpenShop = JobTests.ToMenu + "; send " + Menu + "/Btn_OpenShopScene OpenShopScene";
+	const string OpenShop = JobTests.ToMenu + "; click " + Menu + "/Btn_OpenShopScene";
 
 	/// <summary>The receipt check's server, answering every request with the given body.</summary>
 	static HttpListener Receipts(string body, out string url)
@@ -34,7 +34,7 @@ public class PurchaseTests
 		return listener;
 	}
 
-	static Game Driver(string receiptUrl, string dir = null)
+	internal static Game Driver(string receiptUrl, string dir = null)
 	{
 		return new Game(dataDir: dir, program: "Driver.dll", args: new[] { "http://127.0.0.1:" + Game.FreePort() + "/", receiptUrl });
 	}
@@ -111,8 +111,8 @@ public class PurchaseTests
 		using (var receipts = Receipts("{\"status\":0}", out url))
 		using (var game = Driver(url))
 		{
-			game.Show(OpenShop + "; paid cn.com.dorbefen.tadpole.season; wait 0.1; send " + Shop + "/btnExit BtnExit");
-			game.Show("send " + Menu + "/Btn_Start OnClickStart; wait 1.5");
+			game.Show(OpenShop + "; paid cn.com.dorbefen.tadpole.season; wait 0.1; click " + Shop + "/btnExit");
+			game.Show("click " + Menu + "/Btn_Start; wait 1.5");
 			game.Climb(s => Game.Distance(s) > 850);
 			string output = game.Finish();
 			Assert.Contains("Play BgMusic: M05 T03 Autumn A", output);

@@ -1,5 +1,6 @@
 // Test driver: the example host plus the test's own answers from the billing stand-in, which no start or
-// setting of the example can give: "paid SKU", "failed CODE", "restore". Arguments: rank URL, receipt URL.
+// setting of the example can give: "paid SKU", "failed CODE", "restore", and the role bought ("bought", the SDK's
+// callback for the selected role). Arguments: rank URL, receipt URL.
 using System;
 using OnePF;
 using UnityEngine;
@@ -20,6 +21,7 @@ public static class Driver
 			if (w[0] == "paid") OpenIABEventManager.PurchaseSucceeded(w[1]);
 			else if (w[0] == "failed") OpenIABEventManager.PurchaseFailed(int.Parse(w[1]), "test");
 			else if (w[0] == "restore") OpenIABEventManager.RestoreSucceeded();
+			else if (w[0] == "bought") UIManager.instance.OnBuySucceed(Singleton<PurchaseManager>.Instance.getPurchaseItem(GlobalManager.GloSelectedRoleId, PurchaseItemType.Role));
 			else Program.Exec(line);
 		}
 		Engine.DestroyAll();
