@@ -143,7 +143,8 @@ public static class Scenes
 	{
 		GameObject start = GO(null, "RoleStartPos").At(0, -6);
 		GameObject manager = GO(null, "UIManager", typeof(UIManager));
-		manager.C<UIManager>().RoleStartPos = start.transform;
+		UIManager uiManager = manager.C<UIManager>();
+		uiManager.RoleStartPos = start.transform;
 
 		GameObject cam = GO(null, "Main Camera", typeof(Camera), typeof(CameraFollow)).Tag("MainCamera");
 		cam.transform.position = new Vector3(0, 0, -10);
@@ -158,7 +159,7 @@ public static class Scenes
 		parallax.C<ParallaxScroll>().foreground = GO(parallax, "foreground", typeof(Renderer)).C<Renderer>();
 
 		GameObject ui = UiCamera();
-		Button(GO(ui, "PanelAchievement"), "btnReturn", manager.C<UIManager>().OnAchievementPanelReturn);
+		Button(GO(ui, "PanelAchievement"), "btnReturn", uiManager.OnAchievementPanelReturn);
 		Sprite(Label(ui, "labelDistance", "0").At(0, 800), "bestStamp", "stamp");
 		Label(ui, "labelBestDistance").At(0, 600);
 		Label(ui, "ephemeraCount").At(400, 880);
@@ -169,8 +170,8 @@ public static class Scenes
 		tween.enabled = false;
 		tween.eventReceiver = manager;
 		tween.callWhenFinished = "CanRestartGame";
-		Button(Sprite(ui, "PanelPause", "pause_bg"), "btnResume", manager.C<UIManager>().OnResume);
-		Button(ui, "PauseButton", manager.C<UIManager>().OnPause, "pause").At(-450, 880);
+		Button(Sprite(ui, "PanelPause", "pause_bg"), "btnResume", uiManager.OnResume);
+		Button(ui, "PauseButton", uiManager.OnPause, "pause").At(-450, 880);
 
 		GameObject show = GO(null, "NextSceneShow", typeof(UISprite), typeof(UINextSceneShow));
 		GO(show, "label", typeof(UILabel), typeof(tweenMove));
@@ -379,8 +380,9 @@ public static class Scenes
 		}
 
 		GameObject gift = GO(menu, "UIGiftBagForScene", typeof(UIGiftBagForScene));
-		gift.C<UIGiftBagForScene>().btnExit = Button(gift, "btnExit", gift.C<UIGiftBagForScene>().BtnExit).C<UIButton>();
-		gift.C<UIGiftBagForScene>().btnUnlock = Button(gift, "btnUnlock", gift.C<UIGiftBagForScene>().BtnUnlock).C<UIButton>();
+		UIGiftBagForScene bag = gift.C<UIGiftBagForScene>();
+		bag.btnExit = Button(gift, "btnExit", bag.BtnExit).C<UIButton>();
+		bag.btnUnlock = Button(gift, "btnUnlock", bag.BtnUnlock).C<UIButton>();
 		PurchaseSituation(gift);
 		return menu;
 	}
