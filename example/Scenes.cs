@@ -109,6 +109,12 @@ public static class Scenes
 			GO(progress, "fg", typeof(UITexture));
 			Label(progress, "labelLoadData");
 			GO(null, "InitData", typeof(InitData)).Box3D(1080, 1920);
+			GO(null, "Main", typeof(Main), typeof(FaceBookSDK), typeof(Shop), typeof(TalkingDataSDK));
+			GameObject audio = GO(null, "AudioManager", typeof(AudioManager));
+			foreach (string n in new[] { "BgMusic", "AudioLandscape", "AudioEffect_Common", "AudioWaterWave", "AudioStamp", "AudioMove" })
+				GO(audio, n, typeof(AudioSource));
+			audio.C<AudioManager>().ArrayAudioClip = Sounds.Select(s => new AudioClip(s)).ToArray();
+			GO(null, "NetworkManager", typeof(NetworkManager)).C<NetworkManager>().rankUrl = RankUrl;
 		});
 
 		Engine.AddScene("LoadScene", () =>
@@ -117,12 +123,6 @@ public static class Scenes
 			GO(progress, "Fg", typeof(UITexture));
 			Label(progress, "labelLoadScene");
 			GO(null, "LoadingScene", typeof(LoadingScene)).Box3D(1080, 1920);
-			GO(null, "Main", typeof(Main), typeof(FaceBookSDK), typeof(Shop), typeof(TalkingDataSDK));
-			GameObject audio = GO(null, "AudioManager", typeof(AudioManager));
-			foreach (string n in new[] { "BgMusic", "AudioLandscape", "AudioEffect_Common", "AudioWaterWave", "AudioStamp", "AudioMove" })
-				GO(audio, n, typeof(AudioSource));
-			audio.C<AudioManager>().ArrayAudioClip = Sounds.Select(s => new AudioClip(s)).ToArray();
-			GO(null, "NetworkManager", typeof(NetworkManager)).C<NetworkManager>().rankUrl = RankUrl;
 		});
 
 		Engine.AddScene("MainScene", MainScene);

@@ -39,6 +39,10 @@ public class JobTests
 		Assert.Contains("FB.Init", output);
 		Assert.Contains("Loaded scene MainScene", output);
 		Assert.Contains("scene MainScene", output.Split("click LoadingScene")[1]);
+		string first = Game.Run("wait 0.02; click InitData; wait 1; show");
+		Assert.Contains("OpenIAB.queryInventory", first);
+		Assert.Contains("audio BgMusic = M03 T01 Spring B volume 1 playing", first);
+		Assert.DoesNotContain("Exception", first);
 	}
 
 	[Fact]
