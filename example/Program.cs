@@ -131,6 +131,8 @@ public static class Program
 
 	static string Fill(float f) { return f < 1f ? " fill " + f.ToString("0.00", CultureInfo.InvariantCulture) : ""; }
 
+	static string Alpha(float a) { return a < 1f ? " alpha " + a.ToString("0.00", CultureInfo.InvariantCulture) : ""; }
+
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
 	static void Show()
@@ -145,7 +147,7 @@ public static class Program
 			UISprite sprite = go.GetComponent<UISprite>();
 			if (sprite != null && sprite.enabled && sprite.spriteName != "") Console.WriteLine("sprite " + PathOf(go.transform) + " = " + sprite.spriteName + Fill(sprite.fillAmount));
 			UITexture texture = go.GetComponent<UITexture>();
-			if (texture != null && texture.fillAmount < 1f) Console.WriteLine("texture " + PathOf(go.transform) + Fill(texture.fillAmount));
+			if (texture != null && (texture.fillAmount < 1f || texture.alpha < 1f)) Console.WriteLine("texture " + PathOf(go.transform) + Fill(texture.fillAmount) + Alpha(texture.alpha));
 			AudioSource audio = go.GetComponent<AudioSource>();
 			if (audio != null) Console.WriteLine("audio " + go.name + " = " + (audio.clip == null ? "none" : audio.clip.name) + " volume " + audio.volume.ToString("0.##") + (audio.isPlaying ? " playing" : ""));
 		}

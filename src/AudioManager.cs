@@ -88,6 +88,7 @@ public class AudioManager : MonoBehaviour {
 			if(AudioBg.isPlaying)
 				return;
 			AudioBg.Play();			
+			return;
 		}
 		if(DicAudioClip.ContainsKey(name) ){		
 			AudioObject.musicName = name;
@@ -96,7 +97,8 @@ public class AudioManager : MonoBehaviour {
 	}
 	
 	private void fadeMusic(float value){
-		AudioBg.volume = value;
+		// Music turned off by CloseMusic stays silent through the fade.
+		AudioBg.volume = IsMusicOn ? value : 0f;
 	}
 	
 	public void fadeOut(){
@@ -119,7 +121,7 @@ public class AudioManager : MonoBehaviour {
 	IEnumerator wait(){
 		yield return new WaitForSeconds(waitTime);
 		AudioBg.clip = DicAudioClip[musicName];
-		AudioBg.volume = 1f;		
+		AudioBg.volume = IsMusicOn ? 1f : 0f;		
 		AudioBg.Play();
 	}
 	
@@ -131,6 +133,8 @@ public class AudioManager : MonoBehaviour {
 	}
 	
 	public static void PlayAudioEffect(string name,AudioEffectType type = AudioEffectType.Normal){
+		if(!IsAudioEffectOpen)
+			return;
 		if(!DicAudioClip.ContainsKey(name))
 			return;
 		switch(type){

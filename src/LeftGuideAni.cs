@@ -17,7 +17,7 @@ public class LeftGuideAni : MonoBehaviour {
 		spriteUnpressed = unpressedFiggerObj.GetComponent<UITexture>();
 		spritePressed = pressedFiggerObj.GetComponent<UITexture>();
 		spriteUnpressed.alpha = 0.0f;
-		unpressedFiggerObj.SetActive(false);
+		unpressedFiggerObj.SetActive(true);
 		pressedFiggerObj.SetActive(false);
 		showUnpressedFigger ();
 	}

@@ -424,6 +424,10 @@ public class PolliwogController : MonoBehaviour {
 		// The role is revived at x 0 at the height of the obstacle that killed it, with 5 s of
 		// safe mode.
 		transform.position = new Vector3(0, GlobalManager.GloRoleDeadPosY, transform.position.z);
+		// A revive during safe mode starts it over, so the earlier one must not end the new one.
+		StopCoroutine("openSafeMode");
+		iTween.StopByName(gameObject, "roleFadeInSafeMode");
+		iTween.StopByName(gameObject, "closeSafeModeWarning");
 		StartCoroutine("openSafeMode", 5);
 	}
 
@@ -471,8 +475,9 @@ public class PolliwogController : MonoBehaviour {
 	}
 
 	private void closeSafeMode() {
-		// This stops only the blink by name and clears the role state.
+		// This stops the blink by name, shows the role fully again and clears the role state.
 		iTween.StopByName(gameObject, "closeSafeModeWarning");
+		changeAlpha(1f);
 		GlobalManager.GloRoleCurrentState = RoleState.None;
 	}
 

@@ -266,13 +266,14 @@ public class UIMainMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// btnStart以及btnFlowerScene的淡入效果回调
+    /// btnStart、btnFlowerScene以及btnOpenShopScene的淡入效果回调
     /// </summary>
     /// <param name="value"></param>
     private void fadeSprite(float value)
     {
         spriteStartObj.alpha = value;
         spriteFlowerSceneObj.alpha = value;
+        spriteOpenShopSceneObj.alpha = value;
     }
 
     /// <summary>

@@ -156,9 +156,9 @@ public class UIRank : MonoBehaviour {
 
 		btnReturnObj.SetActive (true);
 
-		// A null list means the request failed: the loading label stays visible with an error
-		// text, and the return button is the only way out.
-		if (rankList == null) {
+		// A null or empty list means the request failed: the loading label stays visible with an
+		// error text, and the return button is the only way out.
+		if (rankList == null || rankList.Count == 0) {
 			labelRequstRankObj.GetComponent <UILabel>().text = Singleton<LanguageManager>.Instance.getValue("數據請求失敗");
 			return;
 		}
@@ -174,7 +174,7 @@ public class UIRank : MonoBehaviour {
 		float gridPosY = 0;
 
 		// Element 0 is the player's own entry; it only supplies the rank used to mark a row and is
-		// not drawn itself. An empty list throws here.
+		// not drawn itself.
 		UserInfo userInfo = rankList [0];
 
 		for (int i=1; i<rankList.Count; i ++) {

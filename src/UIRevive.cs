@@ -45,7 +45,7 @@ public class UIRevive : MonoBehaviour {
 	 * */
 	void handleLocalRank(List<UserInfo> list)
 	{
-		if (list == null) {
+		if (list == null || list.Count == 0) {
 			return;
 		}
 		if (list.Count != 0) {
@@ -128,6 +128,11 @@ public class UIRevive : MonoBehaviour {
 				break;
 			}
 
+		}
+		// 列表中没有自己，不展示排名
+		if (j == rankList.Count) {
+			rankObj.SetActive (false);
+			return;
 		}
 		currentUserInfo = rankList [j];
 		UserInfo lastUserInfo = null;

@@ -408,9 +408,9 @@ public class UserData : Singleton<UserData>
 		
 		if(File.Exists(dataPath))
 		{
-			string jstr = RC4Crypt.Decrypt(File.ReadAllText(dataPath),RC4CryptKey);			
 			try
 			{
+				string jstr = RC4Crypt.Decrypt(File.ReadAllText(dataPath),RC4CryptKey);			
 				JsonData jd = JsonMapper.ToObject(jstr);
 				
 				if (jd != null) {
@@ -507,6 +507,18 @@ public class UserData : Singleton<UserData>
 		if (jd.Keys.Contains ("IsCompensationPoint")) {
 			isCompensationPoint = (bool)jd["IsCompensationPoint"];
 		}
+		// 解锁的角色ID列表
+		if (jd.Keys.Contains ("UnlockedRoleIds")) {
+			for (int i = 0; i < jd["UnlockedRoleIds"].Count; i++) {
+				alUnlockedRoleIds.Add ((int)jd["UnlockedRoleIds"][i]);
+			}
+		}
+		// 角色公司免费礼包列表
+		if (jd.Keys.Contains ("RoleGiftBagList")) {
+			for (int i = 0; i < jd["RoleGiftBagList"].Count; i++) {
+				roleGiftBagList.Add ((int)jd["RoleGiftBagList"][i]);
+			}
+		}
 	}
 	
 	/**
@@ -546,9 +558,25 @@ public class UserData : Singleton<UserData>
 		// 补偿浮游
 		jw.WritePropertyName ("IsCompensationPoint");
 		jw.Write (isCompensationPoint);
+		// 解锁的角色ID列表
+		jw.WritePropertyName ("UnlockedRoleIds");
+		jw.WriteArrayStart ();
+		foreach (int id in alUnlockedRoleIds) {
+			jw.Write (id);
+		}
+		jw.WriteArrayEnd ();
+		// 角色公司免费礼包列表
+		jw.WritePropertyName ("RoleGiftBagList");
+		jw.WriteArrayStart ();
+		foreach (int id in roleGiftBagList) {
+			jw.Write (id);
+		}
+		jw.WriteArrayEnd ();
 
 		jw.WriteObjectEnd ();
-		File.WriteAllText(dataPath, RC4Crypt.Encrypt(sb.ToString(), RC4CryptKey));
+		// 先写临时文件再替换，写到一半中断不会毁掉原存档
+		File.WriteAllText(dataPath + ".tmp", RC4Crypt.Encrypt(sb.ToString(), RC4CryptKey));
+		File.Move(dataPath + ".tmp", dataPath, true);
 	}
 }
 public class UserInfo

@@ -10,13 +10,13 @@ public class WaterWave : MonoBehaviour {
 		Hashtable t = new Hashtable();
 		t.Add("scale",ScaleTo);
 		t.Add("time",Time);
-		t.Add("easetype",iTween.EaseType.easeOutCubic);
+		t.Add("easetype",easeType);
 		iTween.ScaleTo(gameObject,t);
 		
 		Hashtable h = new Hashtable();
 		h.Add("amount",0);
 		h.Add("time",Time);
-		h.Add("easetype",iTween.EaseType.easeOutCubic);
+		h.Add("easetype",easeType);
 		h.Add("oncomplete","destroySelf");
 		h.Add("oncompletetarget",gameObject);
 		iTween.FadeTo(gameObject,h);

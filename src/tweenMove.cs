@@ -10,7 +10,7 @@ public class tweenMove : MonoBehaviour {
 		Vector3 vec = new Vector3(transform.localPosition.x + MoveX,transform.localPosition.y,transform.localPosition.z);
 		
 		Hashtable t = new Hashtable();
-		t.Add("postition", vec);
+		t.Add("position", vec);
 		t.Add("time",MoveTime);
 		t.Add("easetype",iTween.EaseType.easeInElastic);
 		t.Add("looptype",iTween.LoopType.pingPong);
