@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using LitJson;
 using Xunit;
 
@@ -85,6 +86,30 @@ public class Game : IDisposable
 		int port = ((IPEndPoint)l.LocalEndpoint).Port;
 		l.Stop();
 		return port;
+	}
+
+	/// <summary>A server (the receipt check's, or a rank server) answering every request with the given body.</summary>
+	public static HttpListener Answering(string body, out string url)
+	{
+		url = "http://127.0.0.1:" + FreePort() + "/";
+		var listener = new HttpListener();
+		listener.Prefixes.Add(url);
+		listener.Start();
+		new Thread(() =>
+		{
+			while (listener.IsListening)
+			{
+				try
+				{
+					var ctx = listener.GetContext();
+					byte[] b = Encoding.UTF8.GetBytes(body);
+					ctx.Response.OutputStream.Write(b, 0, b.Length);
+					ctx.Response.Close();
+				}
+				catch (HttpListenerException) { return; }
+			}
+		}) { IsBackground = true }.Start();
+		return listener;
 	}
 
 	/// <summary>The rank server stand-in on a free port; returns its URL.</summary>

@@ -137,6 +137,23 @@ public class JobTests
 	}
 
 	[Fact]
+	public void Job07_ARankAnswerWithoutThePlayersRowLeavesTheRankHidden()
+	{
+		foreach (string answer in new[] { "", "{\"rank\":7,\"ranklist\":[{\"rank\":1,\"nickname\":\"Ann\",\"score\":900,\"country\":\"cn\"}]}" })
+		{
+			string url;
+			using (Game.Answering(answer, out url))
+			{
+				string output = Game.Run(Die + "; show; click UI Root/Camera/PanelRevive(Clone)/btnRevive; show", args: new[] { "--rank-url", url });
+				string[] shows = output.Split("\nscene ");
+				Assert.DoesNotContain("Exception", output);
+				Assert.Contains("PanelRevive(Clone), progress", shows[1]);
+				Assert.Contains("state Playing", shows[2]);
+			}
+		}
+	}
+
+	[Fact]
 	public void Job08_GameOverShowsTheRecordAndTheMenuThenStartsANewRun()
 	{
 		string dir = Game.NewDir();
@@ -148,6 +165,7 @@ public class JobTests
 		Assert.Contains("label UI Root/Camera/labelBestDistance = 最佳距离 : 5", shows[2]);
 		Assert.Contains("sprite " + List + "/rank/btn = rank_en", shows[2]);
 		Assert.Contains("sprite " + Menu + "/Btn_Start = start", shows[2]);
+		Assert.DoesNotContain(Menu + "/Btn_OpenShopScene alpha", shows[2]);
 		Assert.Contains("state Playing | distance 0", shows[3]);
 		Assert.Contains("BestDisLine(Clone)", shows[3]);
 		Assert.Equal(5, (int)Game.ReadSave(dir)["BestDistance"]);
@@ -195,6 +213,18 @@ public class JobTests
 	}
 
 	[Fact]
+	public void Job11_MusicTurnedOffStaysOffWhenTheSeasonMusicComesIn()
+	{
+		using (var game = new Game())
+		{
+			game.Show(ToMenu + "; click " + Menu + "/music");
+			string summer = game.Climb(s => s.Contains("audio BgMusic = M04"), "click " + Menu + "/Btn_Start; wait 5.5");
+			Assert.Contains("audio BgMusic = M04 T02 Summer A volume 0 playing", summer);
+			game.Finish();
+		}
+	}
+
+	[Fact]
 	public void Job12_TheLeaderboardAsksForANameThenShowsTheRanking()
 	{
 		RankServer server;
@@ -222,13 +252,17 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job12_AnUnreachableServerShowsTheFailureText()
+	public void Job12_AnUnreachableServerOrAnEmptyAnswerShowsTheFailureText()
 	{
-		string url = "http://127.0.0.1:" + Game.FreePort() + "/";
+		string empty;
 		const string Rank = Menu + "/UIRank(Clone)";
-		string output = Game.Run(ToMenu + "; move " + List + " 0 -150; wait 0.5; click " + List + "/rank/btn; wait 1; click "
-			+ Rank + "/input/btnCancel; wait 0.1; show", args: new[] { "--rank-url", url });
-		Assert.Contains("label " + Rank + "/labelRequstRank = Request failed", output);
+		using (Game.Answering("", out empty))
+			foreach (string url in new[] { "http://127.0.0.1:" + Game.FreePort() + "/", empty })
+			{
+				string output = Game.Run(ToMenu + "; move " + List + " 0 -150; wait 0.5; click " + List + "/rank/btn; wait 1; click "
+					+ Rank + "/input/btnCancel; wait 0.1; show", args: new[] { "--rank-url", url });
+				Assert.Contains("label " + Rank + "/labelRequstRank = Request failed", output);
+			}
 	}
 
 	[Fact]
@@ -287,6 +321,8 @@ public class JobTests
 			string next = game.Show("click " + Roles + "/2; click " + Menu + "/Btn_Start; wait 1.5");
 			Assert.Contains("state Playing | distance 0 | ephemera 81 | season Spring | best 5 | role 2", next);
 			game.Finish();
+			string restarted = Game.Run(ToMenu + "; click " + Roles + "/2; show", dataDir: game.DataDir);
+			Assert.Contains("sprite " + Menu + "/roleList/roleSelector/owned = owned_en", restarted);
 		}
 	}
 
@@ -299,6 +335,8 @@ public class JobTests
 		Assert.Matches("^[0-9A-F]+$", File.ReadAllText(file));
 		Assert.Equal(81, (int)Game.ReadSave(dir)["EphemeraCount"]);
 		Assert.Contains("ephemera 81", Game.Run("wait 0.1; show", dataDir: dir));
+		File.WriteAllText(file, "");
+		Assert.Contains("scene preLoad", Game.Run("wait 0.1; show", dataDir: dir));
 		File.WriteAllText(file, "00FF00FF");
 		Assert.Contains("ephemera 80", Game.Run("wait 0.1; show", dataDir: dir));
 		Assert.Equal(80, (int)Game.ReadSave(dir)["EphemeraCount"]);

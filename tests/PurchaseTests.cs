@@ -1,6 +1,3 @@
-using System.Net;
-using System.Text;
-using System.Threading;
 using Xunit;
 
 /// <summary>Behind the billing check: the test driver gives the test's own paid answers to Shop.</summary>
@@ -9,30 +6,6 @@ public class PurchaseTests
 	const string Shop = JobTests.Shop;
 	const string Menu = JobTests.Menu;
 	const string OpenShop = JobTests.ToMenu + "; click " + Menu + "/Btn_OpenShopScene";
-
-	/// <summary>The receipt check's server, answering every request with the given body.</summary>
-	static HttpListener Receipts(string body, out string url)
-	{
-		url = "http://127.0.0.1:" + Game.FreePort() + "/";
-		var listener = new HttpListener();
-		listener.Prefixes.Add(url);
-		listener.Start();
-		new Thread(() =>
-		{
-			while (listener.IsListening)
-			{
-				try
-				{
-					var ctx = listener.GetContext();
-					byte[] b = Encoding.UTF8.GetBytes(body);
-					ctx.Response.OutputStream.Write(b, 0, b.Length);
-					ctx.Response.Close();
-				}
-				catch (HttpListenerException) { return; }
-			}
-		}) { IsBackground = true }.Start();
-		return listener;
-	}
 
 	internal static Game Driver(string receiptUrl, string dir = null)
 	{
@@ -43,7 +16,7 @@ public class PurchaseTests
 	public void PaidPurchasesPassTheReceiptCheckAndCreditTheirMayflies()
 	{
 		string url;
-		using (var receipts = Receipts("{\"status\":0}", out url))
+		using (var receipts = Game.Answering("{\"status\":0}", out url))
 		using (var game = Driver(url))
 		{
 			game.Show(OpenShop);
@@ -65,7 +38,7 @@ public class PurchaseTests
 	public void AFailedReceiptCheckEndsInFailedWithoutCredit()
 	{
 		string url;
-		using (var receipts = Receipts("{\"status\":1}", out url))
+		using (var receipts = Game.Answering("{\"status\":1}", out url))
 		using (var game = Driver(url))
 		{
 			game.Show(OpenShop);
@@ -108,7 +81,7 @@ public class PurchaseTests
 	public void Job05_WithTheSeasonUnlockedAutumnAndWinterFollowAndTheCycleGoesRound()
 	{
 		string url;
-		using (var receipts = Receipts("{\"status\":0}", out url))
+		using (var receipts = Game.Answering("{\"status\":0}", out url))
 		using (var game = Driver(url))
 		{
 			game.Show(OpenShop + "; paid cn.com.dorbefen.tadpole.season; wait 0.1; click " + Shop + "/btnExit");

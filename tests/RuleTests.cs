@@ -89,6 +89,15 @@ public class RuleTests
 		user.AddRoleGiftBag(7);
 		Assert.True(user.CheckRoleGiftBag(7));
 		Assert.False(user.CheckRoleGiftBag(8));
+		Assert.Equal(7, (int)Game.ReadSave(Path.GetDirectoryName(Application.persistentDataPath))["RoleGiftBagList"][0]);
+	}
+
+	[Fact]
+	public void TweenMoveSwingsItsObjectToTheSide()
+	{
+		Transform moving = new GameObject("moving").AddComponent<tweenMove>().transform;
+		for (int i = 0; i < 50; i++) Engine.Step();
+		Assert.True(moving.position.x < -10f);
 	}
 
 	[Fact]
