@@ -147,7 +147,8 @@ public class JobTests
 				string output = Game.Run(Die + "; show; click UI Root/Camera/PanelRevive(Clone)/btnRevive; show", args: new[] { "--rank-url", url });
 				string[] shows = output.Split("\nscene ");
 				Assert.DoesNotContain("Exception", output);
-				Assert.Contains("PanelRevive(Clone), progress", shows[1]);
+				Assert.Contains("PanelRevive(Clone)", shows[1]);
+				Assert.DoesNotContain("rankList", shows[1].Split("\nobjects ")[1]);
 				Assert.Contains("state Playing", shows[2]);
 			}
 		}
