@@ -27,9 +27,6 @@ public class Generator : MonoBehaviour
     public List<GameObject> bgLotusList;  //背景荷叶
 	
 	public GameObject[] ArrWaterWave;
-	/// <summary>
-	/// Three names, matching Random.Range(0, 3), which returns 0, 1 or 2.
-	/// </summary>
 	private string[] arrAudioWaveName = new string[]{"S04 Water Drop A", "S04 Water Drop B", "S04 Water Drop C"};
 	private int symbol = 1;
 
@@ -125,10 +122,10 @@ public class Generator : MonoBehaviour
     {
         // get the positions of the top and bottom edges of the screen
         float cameraCenterY = this.transform.position.y;
-        // edgeTop lies one full screen height below the camera centre and edgeBottom one full
+        // edgeBottom lies one full screen height below the camera centre and edgeTop one full
         // screen height above it. For example, centre 10 and height 19.2 give -9.2 and 29.2.
-        float edgeTop = cameraCenterY - screenHeightInPoints;
-        float edgeBottom = cameraCenterY + screenHeightInPoints;
+        float edgeBottom = cameraCenterY - screenHeightInPoints;
+        float edgeTop = cameraCenterY + screenHeightInPoints;
 
         // Starting at 0 means an empty list puts the first leaf's bottom at y = 0, and a new leaf
         // never starts below 0.
@@ -140,16 +137,16 @@ public class Generator : MonoBehaviour
         foreach (GameObject bg in bgLotusList)
         {
             // get the height of the object
-            float halfObjectHeight = bg.GetComponent<BoxCollider2D>().bounds.size.y;
+            float objectHeight = bg.GetComponent<BoxCollider2D>().bounds.size.y;
 
             // get the start and end positions of the object
-            float objectStartY = bg.transform.position.y - (halfObjectHeight * 0.5f);
+            float objectStartY = bg.transform.position.y - (objectHeight * 0.5f);
             // objectEndY is the collider's top edge, because the height read above is the full
             // bounds height.
-            float objectEndY = objectStartY + halfObjectHeight;
+            float objectEndY = objectStartY + objectHeight;
 
             // check if the object is beyond the top
-            if (objectStartY > edgeBottom)
+            if (objectStartY > edgeTop)
             {
                 // A single object already starting past the look-ahead line stops the add, so at
                 // most one leaf is added per call.
@@ -157,7 +154,7 @@ public class Generator : MonoBehaviour
             }
 
             // check if the object is beyond the bottom
-            if (objectEndY < edgeTop)
+            if (objectEndY < edgeBottom)
             {
                 // Collected here and removed after the loop, because a List cannot be modified
                 // while it is being enumerated.
@@ -186,8 +183,8 @@ public class Generator : MonoBehaviour
 	{
 		// get the positions of the top and bottom edges of the screen
 		float cameraCenterY = this.transform.position.y;
-		float edgeTop = cameraCenterY - screenHeightInPoints;
-        float edgeBottom = cameraCenterY + screenHeightInPoints;
+		float edgeBottom = cameraCenterY - screenHeightInPoints;
+        float edgeTop = cameraCenterY + screenHeightInPoints;
 
 		float farthestObjectEndY = 0.0f;
 		bool isRequired = true;
@@ -197,20 +194,20 @@ public class Generator : MonoBehaviour
 		foreach(GameObject obj in objectsList)
 		{
 			// get the height of the object
-            float halfObjectHeight = obj.GetComponent<BoxCollider2D>().bounds.size.y;
+            float objectHeight = obj.GetComponent<BoxCollider2D>().bounds.size.y;
 			
 			// get the start and end positions of the object
-            float objectStartY = obj.transform.position.y - (halfObjectHeight * 0.5f);
-            float objectEndY = objectStartY + halfObjectHeight;
+            float objectStartY = obj.transform.position.y - (objectHeight * 0.5f);
+            float objectEndY = objectStartY + objectHeight;
 			
 			// check if the object is beyond the top
-            if (objectStartY > edgeBottom)
+            if (objectStartY > edgeTop)
 			{
                 isRequired = false;
 			}
 			
 			// check if the object is beyond the bottom
-			if(objectEndY < edgeTop)
+			if(objectEndY < edgeBottom)
 			{
                 removeList.Add(obj);
             }
@@ -277,7 +274,7 @@ public class Generator : MonoBehaviour
             // Values 71 to 99 pass, so about 29 percent of waves play a drop sound.
             if (Random.Range(0, 100) > 70)
             {
-                AudioManager.PlayAudioEffect(arrAudioWaveName[Random.Range(0, 3)], AudioEffectType.WaterWave);
+                AudioManager.PlayAudioEffect(arrAudioWaveName[Random.Range(0, arrAudioWaveName.Length)], AudioEffectType.WaterWave);
             }
         }
     }
