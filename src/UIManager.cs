@@ -35,7 +35,7 @@ public class UIManager : MonoBehaviour {
 	
 	public static UIManager instance = null;
 
-	static int GetEphemera;
+	static int gotEphemeraCount;
 
 	/// <summary>
 	/// Init runs in Awake so the role, camera target and UI references exist before any Start,
@@ -178,8 +178,6 @@ public class UIManager : MonoBehaviour {
 		// below the start.
 		float currentDis = roleCurrentPos.y - RoleStartPos.position.y;
 		
-		string str = currentDis.ToString();
-		
 		labelDistance.text = ((int)currentDis).ToString ();
 
 		GlobalManager.GloCurrentDistance = (int)currentDis;
@@ -196,9 +194,8 @@ public class UIManager : MonoBehaviour {
 			break;
 		case SeasonState.Spring:
 			if (enterSeasonDis > GlobalManager.GloSeasonSpringDistance) {
-				int nextSeason = (int)SeasonState.SpringTail;
-				GlobalManager.GloNextSeason = (SeasonState)nextSeason;
-				GlobalManager.GloCurrentSeason = (SeasonState)nextSeason;
+				GlobalManager.GloNextSeason = SeasonState.SpringTail;
+				GlobalManager.GloCurrentSeason = SeasonState.SpringTail;
 				// The entry distance goes up by the full season length, not the actual distance,
 				// so overshoot counts toward the next season.
 				GlobalManager.GloEnterSeasonDistance += GlobalManager.GloSeasonSpringDistance;
@@ -212,9 +209,8 @@ public class UIManager : MonoBehaviour {
 			break;
 		case SeasonState.Summer:
 			if (enterSeasonDis > GlobalManager.GloSeasonSummerDistance) {
-				int nextSeason =(int)SeasonState.SummerTail;
-				GlobalManager.GloNextSeason = (SeasonState)nextSeason;
-				GlobalManager.GloCurrentSeason = (SeasonState)nextSeason;
+				GlobalManager.GloNextSeason = SeasonState.SummerTail;
+				GlobalManager.GloCurrentSeason = SeasonState.SummerTail;
 				GlobalManager.GloEnterSeasonDistance += GlobalManager.GloSeasonSummerDistance;
 			}
 			break;
@@ -226,9 +222,8 @@ public class UIManager : MonoBehaviour {
 			break;
 		case SeasonState.Autumn:
 			if (enterSeasonDis > GlobalManager.GloSeasonAutumnDistance) {
-				int nextSeason = (int)SeasonState.AutumnTail;
-				GlobalManager.GloNextSeason = (SeasonState)nextSeason;
-				GlobalManager.GloCurrentSeason = (SeasonState)nextSeason;
+				GlobalManager.GloNextSeason = SeasonState.AutumnTail;
+				GlobalManager.GloCurrentSeason = SeasonState.AutumnTail;
 				GlobalManager.GloEnterSeasonDistance += GlobalManager.GloSeasonAutumnDistance;
 			}
 			break;
@@ -240,9 +235,8 @@ public class UIManager : MonoBehaviour {
 			break;
 		case SeasonState.Winter:
 			if (enterSeasonDis > GlobalManager.GloSeasonWinterDistance) {
-				int nextSeason= (int)SeasonState.WinterTail ;
-				GlobalManager.GloNextSeason = (SeasonState)nextSeason;
-				GlobalManager.GloCurrentSeason = (SeasonState)nextSeason;
+				GlobalManager.GloNextSeason = SeasonState.WinterTail;
+				GlobalManager.GloCurrentSeason = SeasonState.WinterTail;
 				GlobalManager.GloEnterSeasonDistance += GlobalManager.GloSeasonWinterDistance;
 			}
 			break;
@@ -290,9 +284,9 @@ public class UIManager : MonoBehaviour {
 	{
 		UILabel labelEphemeraCount = labelEphemeraCountObj.GetComponent<UILabel>();
 		Singleton<UserData>.Instance.EphemeraCount++;
-		// GetEphemera is static, so the count gathered this run survives a scene reload until it
-		// is reported at the revive prompt.
-		GetEphemera++;
+		// gotEphemeraCount is static, so the count gathered this run survives a scene reload until
+		// it is reported at the revive prompt.
+		gotEphemeraCount++;
 		
 		labelEphemeraCount.text = Singleton<UserData>.Instance.EphemeraCount.ToString();
 		playGetEphemeraEffect ();
@@ -365,9 +359,9 @@ public class UIManager : MonoBehaviour {
 
 		// Ephemera collected since the last report go to analytics once per revive prompt, and the
 		// counter is then reset so they are not counted twice.
-		if (GetEphemera > 0) {
-			TDGAVirtualCurrency.OnReward(GetEphemera ,"游戏获取浮游数量");
-			GetEphemera = 0;
+		if (gotEphemeraCount > 0) {
+			TDGAVirtualCurrency.OnReward(gotEphemeraCount ,"游戏获取浮游数量");
+			gotEphemeraCount = 0;
 		}
 	}
 
@@ -527,8 +521,8 @@ public class UIManager : MonoBehaviour {
 
 	public void CanRestartGame()
 	{	
-		// Reloads the current scene. Static fields such as GetEphemera and the season globals are
-		// not reset by the reload.
+		// Reloads the current scene. Static fields such as gotEphemeraCount and the season globals
+		// are not reset by the reload.
 		Application.LoadLevel(Application.loadedLevel);
 	}
 
