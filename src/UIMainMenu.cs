@@ -238,27 +238,27 @@ public class UIMainMenu : MonoBehaviour
         spriteRankBtn.color = Color.black;
         languageKey = spriteRankBtn.transform.GetComponent<SpriteLanguageControll>().SpriteNameKey;
         spriteRankBtn.spriteName = Singleton<LanguageManager>.Instance.getValue(languageKey);
-        UIButton uIBTNRank = spriteRankBtn.transform.GetComponent<UIButton>();
-        uIBTNRank.normalSprite = spriteRankBtn.spriteName;
-        uIBTNRank.pressedSprite = spriteRankBtn.spriteName;
+        UIButton btnRank = spriteRankBtn.transform.GetComponent<UIButton>();
+        btnRank.normalSprite = spriteRankBtn.spriteName;
+        btnRank.pressedSprite = spriteRankBtn.spriteName;
 
         //点赞语言
         UISprite spriteThumbupBtn = menuListObj.transform.FindChild("Scroll View/wrapContent/thumbUp/btn").GetComponent<UISprite>();
         spriteThumbupBtn.color = Color.black;
         languageKey = spriteThumbupBtn.transform.GetComponent<SpriteLanguageControll>().SpriteNameKey;
         spriteThumbupBtn.spriteName = Singleton<LanguageManager>.Instance.getValue(languageKey);
-        UIButton uIBTNThumbup = spriteThumbupBtn.transform.GetComponent<UIButton>();
-        uIBTNThumbup.normalSprite = spriteThumbupBtn.spriteName;
-        uIBTNThumbup.pressedSprite = spriteThumbupBtn.spriteName;
+        UIButton btnThumbup = spriteThumbupBtn.transform.GetComponent<UIButton>();
+        btnThumbup.normalSprite = spriteThumbupBtn.spriteName;
+        btnThumbup.pressedSprite = spriteThumbupBtn.spriteName;
 
         //分享语言
         UISprite spriteShareBtn = menuListObj.transform.FindChild("Scroll View/wrapContent/share/btn").GetComponent<UISprite>();
         spriteShareBtn.color = Color.black;
         languageKey = spriteShareBtn.transform.GetComponent<SpriteLanguageControll>().SpriteNameKey;
         spriteShareBtn.spriteName = Singleton<LanguageManager>.Instance.getValue(languageKey);
-        UIButton uIBTNShare = spriteShareBtn.transform.GetComponent<UIButton>();
-        uIBTNShare.normalSprite = spriteShareBtn.spriteName;
-        uIBTNShare.pressedSprite = spriteShareBtn.spriteName;
+        UIButton btnShare = spriteShareBtn.transform.GetComponent<UIButton>();
+        btnShare.normalSprite = spriteShareBtn.spriteName;
+        btnShare.pressedSprite = spriteShareBtn.spriteName;
 
         // The slant starts only after the whole menu animation, so it does not fight the scale
         // tween.
@@ -324,12 +324,12 @@ public class UIMainMenu : MonoBehaviour
     public void OnClickRank()
     {
         AudioManager.PlayAudioEffect(GlobalManager.GloAudioButtonName, AudioEffectType.Normal);
-        GameObject panle_fangban = Singleton<AssetManager>.Instance.LoadUI("UIRank");
+        GameObject rankPanel = Singleton<AssetManager>.Instance.LoadUI("UIRank");
         // Setting the parent keeps the world transform, so the local position and scale are reset
         // to place the panel at the centre at normal size.
-        panle_fangban.transform.parent = this.transform;
-        panle_fangban.transform.localPosition = new Vector3(0, 0, 0);
-        panle_fangban.transform.localScale = Vector3.one;
+        rankPanel.transform.parent = this.transform;
+        rankPanel.transform.localPosition = new Vector3(0, 0, 0);
+        rankPanel.transform.localScale = Vector3.one;
 
 
 
@@ -388,12 +388,12 @@ public class UIMainMenu : MonoBehaviour
     public void OpenShopScene()
     {
         AudioManager.PlayAudioEffect(GlobalManager.GloAudioButtonName, AudioEffectType.Normal);
-        GameObject panle_fangban = Singleton<AssetManager>.Instance.LoadUI("UIShop");
+        GameObject shopPanel = Singleton<AssetManager>.Instance.LoadUI("UIShop");
         // The shop is placed under the menu's parent, not the menu itself, so it is a sibling of
         // the menu.
-        panle_fangban.transform.parent = this.transform.parent;//UI Root
-        panle_fangban.transform.localPosition = new Vector3(0, 0, 0);
-        panle_fangban.transform.localScale = Vector3.one;
+        shopPanel.transform.parent = this.transform.parent;//UI Root
+        shopPanel.transform.localPosition = new Vector3(0, 0, 0);
+        shopPanel.transform.localScale = Vector3.one;
     }
 
 
