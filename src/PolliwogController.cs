@@ -42,7 +42,7 @@ public class PolliwogController : MonoBehaviour {
 	/// <summary>
 	///调整速度Control Role speed
 	/// </summary>
-	private Vector2 polliwogVelocity = new Vector2(0,0);
+	private Vector2 polliwogVelocity = Vector2.zero;
 	private Vector3 lastMousePos = Vector3.zero;
 	
     public Transform headDir;

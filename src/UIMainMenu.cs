@@ -227,9 +227,9 @@ public class UIMainMenu : MonoBehaviour
     {
         // After the fade, the normal colour is set to white so the buttons go back to white, not
         // to their tinted state.
-        StartObj.GetComponent<UIButton>().defaultColor = new Color(1, 1, 1, 1);
-        FlowerObj.GetComponent<UIButton>().defaultColor = new Color(1, 1, 1, 1);
-        OpenShopSceneObj.GetComponent<UIButton>().defaultColor = new Color(1, 1, 1, 1);
+        StartObj.GetComponent<UIButton>().defaultColor = Color.white;
+        FlowerObj.GetComponent<UIButton>().defaultColor = Color.white;
+        OpenShopSceneObj.GetComponent<UIButton>().defaultColor = Color.white;
         menuListObj.SetActive(true);
 
         string languageKey;
@@ -328,7 +328,7 @@ public class UIMainMenu : MonoBehaviour
         // Setting the parent keeps the world transform, so the local position and scale are reset
         // to place the panel at the centre at normal size.
         rankPanel.transform.parent = this.transform;
-        rankPanel.transform.localPosition = new Vector3(0, 0, 0);
+        rankPanel.transform.localPosition = Vector3.zero;
         rankPanel.transform.localScale = Vector3.one;
 
 
@@ -392,7 +392,7 @@ public class UIMainMenu : MonoBehaviour
         // The shop is placed under the menu's parent, not the menu itself, so it is a sibling of
         // the menu.
         shopPanel.transform.parent = this.transform.parent;//UI Root
-        shopPanel.transform.localPosition = new Vector3(0, 0, 0);
+        shopPanel.transform.localPosition = Vector3.zero;
         shopPanel.transform.localScale = Vector3.one;
     }
 

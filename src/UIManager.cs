@@ -313,7 +313,7 @@ public class UIManager : MonoBehaviour {
 		iTween.ScaleTo (newRecordObj, hash1);
 		
 		Hashtable hash2 = new Hashtable ();
-		hash2.Add ("scale", new Vector3 (1f, 1f, 1f));
+		hash2.Add ("scale", Vector3.one);
 		hash2.Add ("time", 0.3f);
 		hash2.Add ("easetype", iTween.EaseType.easeOutCubic);
 		hash2.Add ("delay", 0.5f);
@@ -333,7 +333,7 @@ public class UIManager : MonoBehaviour {
 		iTween.ScaleTo (labelEphemeraCountObj, hash1);
 		
 		Hashtable hash2 = new Hashtable ();
-		hash2.Add ("scale", new Vector3 (1f, 1f, 1f));
+		hash2.Add ("scale", Vector3.one);
 		hash2.Add ("time", 0.3f);
 		hash2.Add ("easetype", iTween.EaseType.easeOutCubic);
 		hash2.Add ("delay", 0.5f);
@@ -354,7 +354,7 @@ public class UIManager : MonoBehaviour {
 		pauseBtnObj.SetActive (false);
 		reviveObj = Singleton<AssetManager>.Instance.LoadUI ("PanelRevive");
 		reviveObj.transform.parent = nguiCameraObj.transform;
-		reviveObj.transform.localPosition = new Vector3 (0,0,0);
+		reviveObj.transform.localPosition = Vector3.zero;
 		reviveObj.transform.localScale = Vector3.one;
 
 		// Ephemera collected since the last report go to analytics once per revive prompt, and the

@@ -115,7 +115,7 @@ public class UIRank : MonoBehaviour {
 		btnOkObj.SetActive (true);
 		btnCancelObj.SetActive (true);
 		spriteNameObj.SetActive (true);
-		labelInput.color = new Color (1f , 1f , 1f , 1f);
+		labelInput.color = Color.white;
 	}
 	
 	public void OnClickInputOK()
