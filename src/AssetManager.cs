@@ -13,21 +13,18 @@ public class AssetManager : Singleton<AssetManager> {
 	public GameObject LoadUI(string name){
 		string path = uiPath + name; 
 		GameObject obj = Resources.Load(path) as GameObject; 
-		GameObject ins = (GameObject)Object.Instantiate(obj);
-		return ins;
+		return (GameObject)Object.Instantiate(obj);
 	}
 	
 	public GameObject LoadRole(int roleId){
 		string path = rolePath + roleId.ToString();
 		GameObject obj = Resources.Load(path) as GameObject; 
-		GameObject ins = (GameObject)Object.Instantiate(obj);
-		return ins;
+		return (GameObject)Object.Instantiate(obj);
 	}
 	
 	public GameObject LoadEffect(string name){
 		string path = effectPath + name; 
 		GameObject obj = Resources.Load(path) as GameObject; 
-		GameObject ins = (GameObject)Object.Instantiate(obj);
-		return ins;
+		return (GameObject)Object.Instantiate(obj);
 	}
 }

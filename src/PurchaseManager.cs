@@ -27,7 +27,7 @@ public class PurchaseManager:Singleton<PurchaseManager>
 			ShopItemProp item=(ShopItemProp)allPurchaseList[i];
 			if(item.Id==id && item.ItemType==itemType)
 			{
-				return (ShopItemProp)allPurchaseList[i];
+				return item;
 			}
 		}
 		return null;

@@ -157,8 +157,7 @@ public class RoleManager:Singleton<RoleManager>
 	}
 	public GameObject getRoleObj(int id)
 	{
-		GameObject res= UnityEngine.Object.Instantiate(Resources.Load(rolePrefabsPath+id)) as GameObject;
-		return res;
+		return UnityEngine.Object.Instantiate(Resources.Load(rolePrefabsPath+id)) as GameObject;
 	}
 	public RoleProp getRole(int id)
 	{

@@ -22,8 +22,7 @@ public class SpriteAni : MonoBehaviour {
 	
 	private void scaleToSmaller(){
 		Hashtable table = new Hashtable();
-		Vector3 vec = ScaleToSmallerVec;
-		table.Add("scale",vec);
+		table.Add("scale",ScaleToSmallerVec);
 		table.Add("time",ScaleToSmallerTime);
 		table.Add("easetype",easetype);
 		iTween.ScaleTo(gameObject,table);
@@ -45,8 +44,7 @@ public class SpriteAni : MonoBehaviour {
 	
 	private void scaleToBigger(){
 		Hashtable table = new Hashtable();
-		Vector3 vec = ScaleToBiggerVec;
-		table.Add("scale",vec);
+		table.Add("scale",ScaleToBiggerVec);
 		table.Add("time",ScaleToBiggerTime);
 		table.Add("easetype",easetype);
 		iTween.ScaleTo(gameObject,table);

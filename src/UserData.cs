@@ -527,7 +527,6 @@ public class UserData : Singleton<UserData>
 	private void Save()
 	{
 		StringBuilder sb = new StringBuilder ();
-		JsonData jsonInfo = new JsonData ();
 		JsonWriter jw = new JsonWriter (sb);
 		jw.WriteObjectStart ();
 		jw.WritePropertyName ("CurrentRoleId");
