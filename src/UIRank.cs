@@ -230,9 +230,9 @@ public class UIRank : MonoBehaviour {
 
 		//让自己的位置居中
 		if (myRankObj) {
-			UICenterOnChild cTC = rankGrid.GetComponent <UICenterOnChild>();
-			cTC.onFinished = this.OnCenterFinishedCallback;
-			cTC.CenterOn(myRankObj.transform);
+			UICenterOnChild centerOnChild = rankGrid.GetComponent <UICenterOnChild>();
+			centerOnChild.onFinished = this.OnCenterFinishedCallback;
+			centerOnChild.CenterOn(myRankObj.transform);
 		}
 
 		Resources.UnloadUnusedAssets ();

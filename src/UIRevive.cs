@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class UIRevive : MonoBehaviour {
 
-	private UISprite labelCounterProgress;			// 复活倒计时的时间进度显示标签
+	private UISprite spriteCounterProgress;			// 复活倒计时的时间进度显示精灵
 	private UILabel labelEphemeraCount;				// 复活所需浮游消失
 	private GameObject counterProgressObj;			// 复活倒计时的精灵
 	private GameObject rankGrid;					// 好友排名列表显示
@@ -23,7 +23,7 @@ public class UIRevive : MonoBehaviour {
 		rankObj.SetActive(false);
 
 		counterProgressObj = transform.FindChild("progress/fg").gameObject;
-		labelCounterProgress = counterProgressObj.GetComponent<UISprite>();
+		spriteCounterProgress = counterProgressObj.GetComponent<UISprite>();
 		labelEphemeraCount = transform.FindChild("ephemera/count").GetComponent<UILabel> ();
 		labelEphemeraCount.text = GlobalManager.GloNeedEphemeraCountToRevive.ToString();
 		labelM = transform.FindChild ("rank/tip/m").GetComponent<UILabel> ();
@@ -74,7 +74,7 @@ public class UIRevive : MonoBehaviour {
 	// 更新复活倒计时进度显示
 	private void updateProgress(float value)
 	{
-		labelCounterProgress.fillAmount = value;
+		spriteCounterProgress.fillAmount = value;
 	}
 
 	// 结束附活倒计时
